@@ -399,29 +399,7 @@ public class BBCharacter {
 		// spelling.
 		gameID = hash["gameID"] as string;
 		BBInventoryItem item = new BBInventoryItem(gameID, type, name, quantity, slots);
-		item.damageModifier = BBSystemHelper.intFromHashObject(hash["damageModifier"]);
-		if (hash["statID"]!=null) {
-			item.statID = hash["statID"] as string;
-			item.statValue = int.Parse(string.Empty + hash["statValue"]);
-		}
-		if (hash["attackValue"]!=null) {
-			item.attackValue = int.Parse(string.Empty + hash["attackValue"]);
-		}
-		if (hash["defendValue"]!=null) {
-			item.defendValue = int.Parse(string.Empty + hash["defendValue"]);
-		}
-		if (hash["base"]!=null) {
-			item.baseValue = int.Parse(string.Empty + hash["base"]);
-		}
-		if (hash["dice"]!=null) {
-			item.diceValue = int.Parse(string.Empty + hash["dice"]);
-		}
-		// Spells never carry a bonus onto the item, so using one grants no bonusID pickup through
-		// useItem.
-		if (hash["bonusID"]!=null && hash["type"].ToString()!="spell") {
-			item.bonusID = hash["bonusID"] as string;
-			item.bonusValue = int.Parse(string.Empty + hash["bonusValue"]);
-		} 
+		item.updateWithBook(this.book);
 		this.pickupItem(item);
 	}
 	

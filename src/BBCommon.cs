@@ -61,26 +61,6 @@ public enum BBPageColumn
 
 
 /// <summary>
-/// All the various links and their corresponding type
-/// </summary>
-public enum BBLinkType
-{
-	/// <summary>
-	/// The numbers follow declaration order, so add new link types at the end to keep existing
-	/// values unchanged.
-	/// </summary>
-	ARROW = 0,
-	BLOCK,
-	SKILL,
-	COMBAT,
-	TRADE,
-	ROLL,
-	STAT,
-	RIDDLE,
-	ITEM,
-}
-
-/// <summary>
 /// The various types of market places we support
 /// </summary>
 public enum BBMarketplace

@@ -105,7 +105,7 @@ public class BBStoryLinkAction : MonoBehaviour
 			return;
 		}
 		
-		if(storyLink.type == BBStoryLink.BBStoryLinkAction.BBStoryLinkActionGoto)
+		if(storyLink.type == BBLinkType.ARROW)
 		{
 			// sfx - mouse-click
 			BBNotificationServer.instance.postNotification("BBPlayBoxCheck");
