@@ -61,10 +61,10 @@ public class BBGameController : MonoBehaviour
 		lastMarkerTime= Time.realtimeSinceStartup;
 	}
 
-	void onApplicationQuit(){
+	void OnApplicationQuit(){
 		BBNotificationServer.instance.postNotification( "BBGameSaveNotification" ); 
 	}
-	void onApplicationPause(){
+	void OnApplicationPause( bool paused ){
 		BBNotificationServer.instance.postNotification( "BBGameSaveNotification" ); 
 	}
 

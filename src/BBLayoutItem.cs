@@ -1,11 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// A word or image placed on a line of a page.
+/// A word (or a link's words) placed on a line of a page; its width follows its label's text.
 /// </summary>
 public class BBLayoutItem : MonoBehaviour
 {
 	public bool isWord = true;
+	public float characterWidth = 12;
 
 	public virtual void adjustVerticalPlacement()
 	{
@@ -13,11 +14,11 @@ public class BBLayoutItem : MonoBehaviour
 
 	public virtual float wordWidth()
 	{
-		return transform.localScale.x;
+		return GetComponent<UILabel>().text.Length * characterWidth;
 	}
 
 	public virtual float relativeWordWidth()
 	{
-		return transform.localScale.x;
+		return wordWidth();
 	}
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The text lines of the layout, with their height.
+/// The text lines of the layout: their height.
 /// </summary>
 public class BBLinePool : MonoBehaviour
 {

@@ -8,8 +8,8 @@ public class BBOrientationController : MonoBehaviour
 	private static BBOrientationController sharedInstance = null;
 
 	public UIResolutionMode resolutionMode = UIResolutionMode.STANDARD;
-	public float maxInlineImageWidth;
-	public float maxInlineImageHeight;
+	public float maxInlineImageWidth = 500;
+	public float maxInlineImageHeight = 400;
 
 	public static BBOrientationController instance {
 		get {

@@ -29,10 +29,10 @@ public class BBSection
 			} else if (type == "displayID") {
 				displayID = BBSystemHelper.intFromHashObject(token["value"]);
 			}
-			BBStoryLink link = linkWithToken(token);
-			if (link == null) {
+			if (!isLinkToken(token)) {
 				continue;
 			}
+			BBStoryLink link = linkWithToken(token);
 			if (sectionMap != null && PlayerPrefs.GetInt("BBRandomizeSectionNumbersKey", 0) == 1) {
 				link.setDisplaySectionWithMap(sectionMap);
 			}
@@ -41,16 +41,21 @@ public class BBSection
 	}
 
 	/// <summary>
-	/// Builds the link a token stands for, or returns null for a token that is not a link. A
-	/// record's linkClass names the class to build instead of the one of the token type.
+	/// A link token has a link type and its record as value.
+	/// </summary>
+	public static bool isLinkToken(Hashtable token)
+	{
+		return linkClassForType(token["type"] as string) != null && token["value"] is Hashtable;
+	}
+
+	/// <summary>
+	/// Builds the link of a link token. A record's linkClass names the class to build instead of
+	/// the one of the token type.
 	/// </summary>
 	public static BBStoryLink linkWithToken(Hashtable token)
 	{
 		Type linkClass = linkClassForType(token["type"] as string);
 		Hashtable record = token["value"] as Hashtable;
-		if (linkClass == null || record == null) {
-			return null;
-		}
 		if (record["linkClass"] != null) {
 			linkClass = Type.GetType(record["linkClass"] as string);
 		}

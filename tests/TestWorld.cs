@@ -19,14 +19,34 @@ public static class TestWorld
 		return dir;
 	}
 
+	public static string newDocumentsFolder()
+	{
+		return Path.Combine(Path.GetTempPath(), "gamebook-tests", Guid.NewGuid().ToString("N"));
+	}
+
 	public static void reset()
 	{
 		Engine.Reset();
 		Application.dataPath = repositoryRoot();
-		string documents = Path.Combine(Path.GetTempPath(), "gamebook-tests", Guid.NewGuid().ToString("N"));
+		string documents = newDocumentsFolder();
 		Directory.CreateDirectory(documents);
 		Application.persistentDataPath = documents;
 		UnityEngine.Random.seed = 1;
+	}
+
+	/// <summary>
+	/// The game as the example host starts it, on the main menu, with a new documents folder
+	/// unless one is given.
+	/// </summary>
+	public static void startGame(string documents = null)
+	{
+		UnityEngine.Random.seed = 1;
+		Host.start(repositoryRoot(), documents ?? newDocumentsFolder());
+	}
+
+	public static BBCharacter character()
+	{
+		return BBGameController.instance.character;
 	}
 
 	/// <summary>

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// The host: what Unity does for the game. It sets the data and documents folders, registers the
+/// scene builders, starts scene 0, runs the player loop and takes one command a line from
+/// standard input:
+///   &lt;object name&gt;[#n] &lt;message&gt; [argument]   a message to the n-th active object of that name
+///   wait &lt;seconds&gt;                           lets game time pass
+///   quit                                     quits the game
+/// After each command it lets the scene settle and prints the screen.
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string dataPath = null;
+		string documentsPath = null;
+		for (int i = 0; i + 1 < args.Length; i += 2) {
+			if (args[i] == "--data") {
+				dataPath = args[i + 1];
+			} else if (args[i] == "--documents") {
+				documentsPath = args[i + 1];
+			}
+		}
+		Host.start(dataPath ?? Host.findDataPath(), documentsPath ?? Host.defaultDocumentsPath());
+		Console.Write(Host.screenText());
+
+		string line;
+		while ((line = Console.ReadLine()) != null) {
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) {
+				continue;
+			}
+			Console.WriteLine("> " + line);
+			if (!Host.execute(line)) {
+				return 0;
+			}
+			Console.Write(Host.screenText());
+		}
+		Host.quit();
+		return 0;
+	}
+}
+
+public static class Host
+{
+	public static float settleSeconds = 2f;
+
+	public static void start(string dataPath, string documentsPath)
+	{
+		Engine.Reset();
+		Application.dataPath = dataPath;
+		Directory.CreateDirectory(documentsPath);
+		Application.persistentDataPath = documentsPath;
+		Scenes.register();
+		Application.LoadLevel(0);
+		Engine.Step();
+		Application.LoadLevel(1);
+		settle();
+	}
+
+	public static string findDataPath()
+	{
+		foreach (string start in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
+			for (string dir = start; dir != null; dir = Path.GetDirectoryName(dir)) {
+				if (File.Exists(Path.Combine(dir, "Resources", "Config", "UnityConfig.txt"))) {
+					return dir;
+				}
+			}
+		}
+		return Directory.GetCurrentDirectory();
+	}
+
+	public static string defaultDocumentsPath()
+	{
+		return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "gamebook");
+	}
+
+	public static void settle()
+	{
+		Engine.Run(settleSeconds);
+	}
+
+	public static void quit()
+	{
+		Application.Quit();
+		Engine.Step();
+	}
+
+	/// <summary>
+	/// Runs one command and lets the scene settle; false after quit.
+	/// </summary>
+	public static bool execute(string command)
+	{
+		string[] parts = command.Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		try {
+			if (parts[0] == "quit") {
+				quit();
+				return false;
+			}
+			if (parts[0] == "wait") {
+				Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));
+				return true;
+			}
+			GameObject target = find(parts[0]);
+			if (target == null) {
+				Console.WriteLine("no active object " + parts[0]);
+			} else if (parts.Length > 2) {
+				target.SendMessage(parts[1], argument(parts[2]), SendMessageOptions.DontRequireReceiver);
+			} else if (parts.Length > 1) {
+				target.SendMessage(parts[1], SendMessageOptions.DontRequireReceiver);
+			}
+			settle();
+		} catch (Exception e) {
+			Console.WriteLine("error: " + e.Message);
+		}
+		return true;
+	}
+
+	private static object argument(string text)
+	{
+		int number;
+		if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) {
+			return number;
+		}
+		float value;
+		if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) {
+			return value;
+		}
+		return text;
+	}
+
+	/// <summary>
+	/// The n-th (from 1) active object of that name, for a name written "name#n".
+	/// </summary>
+	public static GameObject find(string nameWithIndex)
+	{
+		string[] parts = nameWithIndex.Split('#');
+		int index = parts.Length > 1 ? int.Parse(parts[1]) : 1;
+		GameObject[] found = activeObjects().Where(o => o.name == parts[0]).ToArray();
+		return index >= 1 && index <= found.Length ? found[index - 1] : null;
+	}
+
+	private static IEnumerable<GameObject> activeObjects()
+	{
+		return (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
+	}
+
+	private static bool visible(Component c)
+	{
+		Vector3 scale = c.transform.lossyScale;
+		return scale.x != 0 && scale.y != 0;
+	}
+
+	/// <summary>
+	/// The visible labels top to bottom (labels on one line joined left to right), then the objects
+	/// that take clicks (an enabled collider), numbered where a name repeats.
+	/// </summary>
+	public static string screenText()
+	{
+		StringBuilder text = new StringBuilder();
+		text.AppendLine("=== " + Application.loadedLevelName + " ===");
+		UILabel[] labels = (UILabel[])UnityEngine.Object.FindObjectsOfType(typeof(UILabel));
+		BBInlineImage[] images = (BBInlineImage[])UnityEngine.Object.FindObjectsOfType(typeof(BBInlineImage));
+		var items = labels.Where(l => !string.IsNullOrEmpty(l.text) && visible(l)).Select(l => (position: l.transform.position, text: l.text))
+			.Concat(images.Where(i => visible(i.imageRenderer)).Select(i => (position: i.transform.position, text: "[image " + i.imageName + " " + i.finalWidth + "x" + i.finalHeight + "]")));
+		foreach (var line in items.GroupBy(i => (int)Math.Round(i.position.y)).OrderByDescending(g => g.Key)) {
+			text.AppendLine(string.Join(" ", line.OrderBy(i => i.position.x).Select(i => i.text)));
+		}
+		BBPageFlipper flipper = UnityEngine.Object.FindObjectOfType(typeof(BBPageFlipper)) as BBPageFlipper;
+		if (flipper != null && flipper.masterLayout.pageCount > 1) {
+			text.AppendLine("(page " + (flipper.pageIndex + 1) + " of " + flipper.masterLayout.pageCount + ")");
+		}
+		Dictionary<string, int> seen = new Dictionary<string, int>();
+		List<string> clickable = new List<string>();
+		foreach (BoxCollider collider in (BoxCollider[])UnityEngine.Object.FindObjectsOfType(typeof(BoxCollider))) {
+			if (!collider.enabled || !visible(collider)) {
+				continue;
+			}
+			string name = collider.gameObject.name;
+			seen[name] = seen.ContainsKey(name) ? seen[name] + 1 : 1;
+			clickable.Add(seen[name] > 1 ? name + "#" + seen[name] : name);
+		}
+		text.AppendLine("[click: " + string.Join(", ", clickable) + "]");
+		return text.ToString();
+	}
+}

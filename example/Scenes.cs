@@ -1,0 +1,111 @@
+using UnityEngine;
+
+/// <summary>
+/// The scenes, built in code the way the Unity editor would hold them: names, tags, positions
+/// (pixels, origin at the screen centre, y up) and components. Prefabs are inactive objects.
+/// </summary>
+public static class Scenes
+{
+	public static void register()
+	{
+		Engine.RegisterScene(0, "startup", buildStartup);
+		Engine.RegisterScene(1, "mainMenu", buildMainMenu);
+		Engine.RegisterScene(2, "GamePage", buildGamePage);
+	}
+
+	/// <summary>
+	/// Scene 0: the controller creator and its scene control prefab, which is kept across scenes.
+	/// </summary>
+	static void buildStartup()
+	{
+		GameObject control = prefab("_SCENE_CONTROL");
+		control.AddComponent<BBNotificationServer>();
+		BBConfigManager config = control.AddComponent<BBConfigManager>();
+		config.inlineImageNativeSize = new Vector2(400, 300);
+		control.AddComponent<BBGameController>();
+		control.AddComponent<BBAchievementController>();
+		control.AddComponent<BBSceneLoadController>();
+		control.AddComponent<BBScreenShotController>();
+		control.AddComponent<BBOrientationController>();
+		make("BBSceneLoader", 0, 0, control.transform).AddComponent<BBSceneLoader>();
+
+		GameObject creatorObject = prefab("ControllerCreator");
+		BBControllerCreator creator = creatorObject.AddComponent<BBControllerCreator>();
+		creator.sceneControlPrefab = control;
+		creator.supportedLanguages = new BBLanguage[] { BBLanguage.ENGLISH, BBLanguage.FRENCH };
+		creatorObject.SetActive(true);
+	}
+
+	static void buildMainMenu()
+	{
+		label("Title", "Main menu", 0, 300);
+		button("Play", "Play", 0, 0).AddComponent<BBCheckPlayerStateAction>();
+	}
+
+	static void buildGamePage()
+	{
+		GameObject layoutObject = make("MasterLayout", -300, 240);
+		layoutObject.tag = "masterLayout";
+		layoutObject.AddComponent<BBLinePool>();
+		BBMasterLayout layout = layoutObject.AddComponent<BBMasterLayout>();
+		BBPageFlipper flipper = layoutObject.AddComponent<BBPageFlipper>();
+		flipper.masterLayout = layout;
+		layout.pageFlipper = flipper;
+
+		GameObject word = prefab("word");
+		word.AddComponent<UILabel>();
+		word.AddComponent<BBLayoutItem>();
+		layout.wordPrefab = word;
+
+		GameObject link = prefab("link");
+		link.AddComponent<UILabel>();
+		link.AddComponent<BBLayoutItem>();
+		link.AddComponent<BoxCollider>();
+		link.AddComponent<BBStoryLinkAction>();
+		layout.linkPrefab = link;
+
+		GameObject image = prefab("image");
+		BBInlineImage inlineImage = image.AddComponent<BBInlineImage>();
+		image.AddComponent<BoxCollider>();
+		inlineImage.imageRenderer = make("picture", 0, 0, image.transform).AddComponent<Renderer>();
+		layout.imagePrefab = image;
+
+		make("DiceThrower", 0, 0).AddComponent<BBDiceThrower>();
+		make("SwipeNavigation", 0, 0).AddComponent<BBSwipeNavigation>();
+		button("MainMenu", "Main menu", 0, -370).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "mainMenu";
+	}
+
+	public static GameObject make(string name, float x, float y, Transform parent = null)
+	{
+		GameObject made = new GameObject(name);
+		if (parent != null) {
+			made.transform.parent = parent;
+		}
+		made.transform.localPosition = new Vector3(x, y, 0);
+		return made;
+	}
+
+	/// <summary>
+	/// An inactive object: a prefab, or an object whose fields are set before it wakes.
+	/// </summary>
+	public static GameObject prefab(string name, Transform parent = null)
+	{
+		GameObject made = make(name, 0, 0, parent);
+		made.SetActive(false);
+		return made;
+	}
+
+	public static GameObject label(string name, string text, float x, float y, Transform parent = null)
+	{
+		GameObject made = make(name, x, y, parent);
+		made.AddComponent<UILabel>().text = text;
+		return made;
+	}
+
+	public static GameObject button(string name, string text, float x, float y, Transform parent = null)
+	{
+		GameObject made = label(name, text, x, y, parent);
+		made.AddComponent<BoxCollider>();
+		return made;
+	}
+}
