@@ -11,6 +11,7 @@ using UnityEngine;
 /// scene builders, starts scene 0, runs the player loop and takes one command a line from
 /// standard input:
 ///   &lt;object name&gt;[#n] &lt;message&gt; [argument]   a message to the n-th active object of that name
+///   type &lt;text&gt;                              types into the popup's text input
 ///   wait &lt;seconds&gt;                           lets game time pass
 ///   quit                                     quits the game
 /// After each command it lets the scene settle and prints the screen.
@@ -103,6 +104,10 @@ public static class Host
 			if (parts[0] == "quit") {
 				quit();
 				return false;
+			}
+			if (parts[0] == "type") {
+				find("PopupInputText").GetComponent<UILabel>().text = command.Substring(4).Trim();
+				return true;
 			}
 			if (parts[0] == "wait") {
 				Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));

@@ -28,6 +28,7 @@ public static class Scenes
 		control.AddComponent<BBScreenShotController>();
 		control.AddComponent<BBOrientationController>();
 		make("BBSceneLoader", 0, 0, control.transform).AddComponent<BBSceneLoader>();
+		addPopupPanel(control.transform);
 
 		GameObject creatorObject = prefab("ControllerCreator");
 		BBControllerCreator creator = creatorObject.AddComponent<BBControllerCreator>();
@@ -73,6 +74,29 @@ public static class Scenes
 		make("DiceThrower", 0, 0).AddComponent<BBDiceThrower>();
 		make("SwipeNavigation", 0, 0).AddComponent<BBSwipeNavigation>();
 		button("MainMenu", "Main menu", 0, -370).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "mainMenu";
+	}
+
+	/// <summary>
+	/// The shared popup, kept across scenes with the scene control: its text, the text input and
+	/// the buttons AutoplayPopupButton_0 to 4.
+	/// </summary>
+	static void addPopupPanel(Transform parent)
+	{
+		GameObject panelObject = make("PopupPanel", 0, 0, parent);
+		BBUIPopupPanel panel = panelObject.AddComponent<BBUIPopupPanel>();
+		panel.window = make("PopupWindow", 0, 340, panelObject.transform);
+		panel.contentLabel = label("PopupText", "", 0, 0, panel.window.transform).GetComponent<UILabel>();
+		panel.inputField = make("PopupInput", 0, -25, panel.window.transform);
+		panel.inputLabel = label("PopupInputLabel", "", 0, 0, panel.inputField.transform).GetComponent<UILabel>();
+		panel.inputText = button("PopupInputText", "", 200, 0, panel.inputField.transform).GetComponent<UILabel>();
+		panel.buttons = new GameObject[5];
+		for (int i = 0; i < panel.buttons.Length; i++) {
+			panel.buttons[i] = button("AutoplayPopupButton_" + i, "", -300 + 150 * i, -50, panel.window.transform);
+			BBPopupButtonAction action = panel.buttons[i].AddComponent<BBPopupButtonAction>();
+			action.popupDelegate = panelObject;
+			action.buttonTag = i;
+		}
+		panel.window.SetActive(false);
 	}
 
 	public static GameObject make(string name, float x, float y, Transform parent = null)

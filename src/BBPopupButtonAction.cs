@@ -8,6 +8,14 @@ public class BBPopupButtonAction : MonoBehaviour
 	
 	
 	/// <summary>
+	/// A click (NGUI, the autoplayer) presses the button as a touch does.
+	/// </summary>
+	void OnClick()
+	{
+		doTouchUp();
+	}
+
+	/// <summary>
 	/// Reached through SendMessage by name from the touch system, so the method name must stay as
 	/// it is.
 	/// </summary>
