@@ -4,7 +4,7 @@ using UnityEngine;
 /// The scenes, built in code the way the Unity editor would hold them: names, tags, positions
 /// (pixels, origin at the screen centre, y up) and components. Prefabs are inactive objects.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
 	public static void register()
 	{
