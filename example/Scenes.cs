@@ -27,6 +27,7 @@ public static partial class Scenes
 		control.AddComponent<BBSceneLoadController>();
 		control.AddComponent<BBScreenShotController>();
 		control.AddComponent<BBOrientationController>();
+		control.AddComponent<BBDebugConsole>();
 		make("BBSceneLoader", 0, 0, control.transform).AddComponent<BBSceneLoader>();
 		addPopupPanel(control.transform);
 

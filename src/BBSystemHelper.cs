@@ -207,6 +207,13 @@ public class BBSystemHelper : MonoBehaviour
 			// This temporary name is shared with every string write. It is separate from the
 			// binary one.
 			string temporaryFilename = documentsDirectory () + "temporaryAtomicSaveFile";
+			// An append starts the temporary file as a copy of the target, so the move below keeps
+			// the earlier content.
+			if (append && File.Exists (filePath)) {
+				File.Copy (filePath, temporaryFilename, true);
+			} else {
+				removeFileAtPath (temporaryFilename);
+			}
 			StreamWriter writer = new StreamWriter (temporaryFilename, append);
 			writer.Write (data);
 			writer.Close ();
