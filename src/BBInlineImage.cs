@@ -21,6 +21,8 @@ public class BBInlineImage : MonoBehaviour
 	
 	public string fullRezImageName;
 	
+	public GameObject fullScreenPrefab;
+	
 	void Start ()
 	{
 		if(showAtStart)
@@ -31,6 +33,23 @@ public class BBInlineImage : MonoBehaviour
 	
 	public void clearImage()
 	{
+	}
+	
+	/// <summary>
+	/// A click reaches the image only while checkBigifyStatus leaves its collider on: it opens the
+	/// image full screen. The full-screen image has no prefab of its own and ignores clicks.
+	/// </summary>
+	void OnClick()
+	{
+		if(fullScreenPrefab == null)
+			return;
+		
+		GameObject fullScreen = Instantiate(fullScreenPrefab) as GameObject;
+		fullScreen.name = fullScreenPrefab.name;
+		BBFullScreenImage viewer = fullScreen.GetComponent<BBFullScreenImage>();
+		viewer.resourceDirectory = resourceDirectory;
+		viewer.imageName = imageName;
+		viewer.image.listedImageSize = listedImageSize;
 	}
 	
 	/// <summary>

@@ -1,0 +1,100 @@
+using UnityEngine;
+using Xunit;
+
+public class ImageTests
+{
+	static BBInlineImage pageImage(string name)
+	{
+		return Host.find("image_" + name).GetComponent<BBInlineImage>();
+	}
+
+	[Fact]
+	public void SectionImageShowsWithinTheLimitsAndOpensFullScreen()
+	{
+		TestWorld.startGame();
+		Host.execute("Play OnClick");
+		Host.execute("Autoplay_activeLink#2 OnClick");
+
+		BBInlineImage tower = pageImage("tower");
+		Assert.Equal(500, tower.finalWidth);
+		Assert.Equal(375, tower.finalHeight);
+		Assert.Equal("tower", tower.imageRenderer.material.mainTexture.name);
+		Assert.Equal(1f, tower.imageRenderer.material.color.a);
+
+		Host.execute("image_tower OnClick");
+		BBFullScreenImage fullScreen = Host.find("FullScreenImage").GetComponent<BBFullScreenImage>();
+		Assert.Equal("tower", fullScreen.image.imageRenderer.material.mainTexture.name);
+		Material backdrop = fullScreen.blackBackdrop.renderer.material;
+		Assert.Equal(1f, backdrop.color.a);
+
+		Host.execute("FullScreenImage doTouchUp");
+		Assert.Null(Host.find("FullScreenImage"));
+		Assert.Equal(0f, backdrop.color.a);
+	}
+
+	[Fact]
+	public void SizingKeepsSmallImagesAndScalesByTheLongerSideThenTheScreen()
+	{
+		TestWorld.startGame();
+		Host.execute("Play OnClick");
+		Host.execute("Autoplay_activeLink#2 OnClick");
+		BBInlineImage image = pageImage("tower");
+
+		image.listedImageSize = new Vector2(400, 300);
+		image.loadTexture();
+		Assert.Equal(new Vector2(400, 300), new Vector2(image.finalWidth, image.finalHeight));
+
+		image.listedImageSize = new Vector2(300, 800);
+		image.loadTexture();
+		Assert.Equal(new Vector2(150, 400), new Vector2(image.finalWidth, image.finalHeight));
+		Assert.Equal(new Vector3(150, 400, 1), image.imageRenderer.transform.localScale);
+
+		Screen.width = 400;
+		try {
+			image.listedImageSize = new Vector2(800, 600);
+			image.loadTexture();
+			Assert.Equal(new Vector2(400, 300), new Vector2(image.finalWidth, image.finalHeight));
+		} finally {
+			Screen.width = 1024;
+		}
+	}
+
+	[Fact]
+	public void ZoomFollowsTheConfigAndItsExceptionList()
+	{
+		TestWorld.startGame();
+		Host.execute("Play OnClick");
+		Host.execute("Autoplay_activeLink#2 OnClick");
+		BBInlineImage image = pageImage("tower");
+		Assert.True(image.GetComponent<BoxCollider>().enabled);
+
+		image.imageName = "cave";
+		image.loadTexture();
+		Assert.False(image.GetComponent<BoxCollider>().enabled);
+
+		image.imageName = "tower";
+		BBConfigManager.instance.configuration["allow image zooming"] = "NO";
+		image.loadTexture();
+		Assert.False(image.GetComponent<BoxCollider>().enabled);
+	}
+
+	[Fact]
+	public void LoaderKeepsImagesUntilTheCacheIsCleared()
+	{
+		TestWorld.startGame();
+		Host.execute("Play OnClick");
+		Host.execute("Autoplay_activeLink#2 OnClick");
+		BBInlineImage image = pageImage("tower");
+		Texture first = image.imageRenderer.material.mainTexture;
+
+		PlayerPrefs.SetInt("BBSkinMode", 1);
+		image.imageName = "tower_col";
+		image.loadTexture();
+		Assert.Same(first, image.imageRenderer.material.mainTexture);
+
+		new BBResourceLoader().clearCache();
+		image.loadTexture();
+		Assert.NotSame(first, image.imageRenderer.material.mainTexture);
+		Assert.Equal("tower", image.imageRenderer.material.mainTexture.name);
+	}
+}
