@@ -13,6 +13,8 @@ using UnityEngine;
 ///   &lt;object name&gt;[#n] &lt;message&gt; [argument]   a message to the n-th active object of that name
 ///   type &lt;text&gt;                              types into the popup's text input
 ///   wait &lt;seconds&gt;                           lets game time pass
+///   mouse &lt;x&gt; &lt;y&gt;, mouse down [&lt;object&gt;], mouse up, scroll &lt;amount&gt;, touch [&lt;x&gt; &lt;y&gt; ...]
+///                                            pointer input (screen pixels from the bottom left)
 ///   quit                                     quits the game
 /// After each command it lets the scene settle and prints the screen.
 /// </summary>
@@ -113,6 +115,10 @@ public static class Host
 				Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));
 				return true;
 			}
+			if (pointer(command.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))) {
+				settle();
+				return true;
+			}
 			GameObject target = find(parts[0]);
 			if (target == null) {
 				Console.WriteLine("no active object " + parts[0]);
@@ -126,6 +132,58 @@ public static class Host
 			Console.WriteLine("error: " + e.Message);
 		}
 		return true;
+	}
+
+	private static GameObject pressed;
+
+	/// <summary>
+	/// Pointer input, as the engine and the UI camera deliver it: the object pressed with
+	/// "mouse down" gets OnMouseDown and OnPress(true), each move OnDrag(delta), and the release
+	/// OnPress(false) and OnMouseUp. The scroll wheel turns for one frame; touches stay until the
+	/// next touch command. False for any other command.
+	/// </summary>
+	private static bool pointer(string[] words)
+	{
+		if (words[0] == "scroll") {
+			Input.scrollWheel = parse(words[1]);
+		} else if (words[0] == "touch") {
+			Touch[] touches = new Touch[(words.Length - 1) / 2];
+			for (int i = 0; i < touches.Length; i++) {
+				touches[i] = new Touch { fingerId = i, position = new Vector2(parse(words[2 * i + 1]), parse(words[2 * i + 2])) };
+			}
+			Input.SetTouches(touches);
+		} else if (words[0] != "mouse") {
+			return false;
+		} else if (words[1] == "down") {
+			Input.SetMouseButton(0, true);
+			UICamera.lastTouchPosition = Input.mousePosition;
+			pressed = words.Length > 2 ? find(words[2]) : null;
+			send(pressed, "OnMouseDown", null);
+			send(pressed, "OnPress", true);
+		} else if (words[1] == "up") {
+			Input.SetMouseButton(0, false);
+			UICamera.lastTouchPosition = Input.mousePosition;
+			send(pressed, "OnPress", false);
+			send(pressed, "OnMouseUp", null);
+			pressed = null;
+		} else {
+			Vector3 position = new Vector3(parse(words[1]), parse(words[2]), 0);
+			send(pressed, "OnDrag", (Vector2)(position - Input.mousePosition));
+			Input.mousePosition = position;
+		}
+		return true;
+	}
+
+	private static float parse(string text)
+	{
+		return float.Parse(text, CultureInfo.InvariantCulture);
+	}
+
+	private static void send(GameObject target, string message, object value)
+	{
+		if (target != null) {
+			target.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+		}
 	}
 
 	private static object argument(string text)

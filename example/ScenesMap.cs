@@ -1,16 +1,37 @@
 using UnityEngine;
 
 /// <summary>
-/// What the game page takes by touch (full-screen images).
+/// What the game page takes by touch (full-screen images, swipes and taps, the page buttons).
 /// </summary>
 public static partial class Scenes
 {
 	/// <summary>
-	/// A zoomable inline image opens the full-screen image.
+	/// A zoomable inline image opens the full-screen image. The swipe and tap recognizers sit on
+	/// SwipeNavigation and send it their messages: taps on the left, centre or right third of the
+	/// screen. The page buttons show or hide together.
 	/// </summary>
 	static void addTouchToGamePage(BBMasterLayout layout)
 	{
 		layout.imagePrefab.GetComponent<BBInlineImage>().fullScreenPrefab = fullScreenImagePrefab();
+
+		GameObject navigation = GameObject.Find("SwipeNavigation");
+		navigation.AddComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 1);
+		foreach (SwipeDirection direction in new SwipeDirection[] { SwipeDirection.SwipeUp, SwipeDirection.SwipeDown, SwipeDirection.SwipeLeft, SwipeDirection.SwipeRight }) {
+			BBSwipeRecognizer swipe = navigation.AddComponent<BBSwipeRecognizer>();
+			swipe.detectionDirection = direction;
+			swipe.message = "swipe" + direction.ToString().Substring(5);
+		}
+		string[] taps = { "tapLeft", "tapCenter", "tapRight" };
+		for (int i = 0; i < taps.Length; i++) {
+			BBTapRecognizer tap = navigation.AddComponent<BBTapRecognizer>();
+			tap.message = taps[i];
+			tap.normalizedMinimum = new Vector2(i / 3f, 0);
+			tap.normalizedMaximum = new Vector2((i + 1) / 3f, 1);
+		}
+
+		GameObject pageButtons = make("PageButtons", 0, 0);
+		GameObject.Find("MainMenu").transform.parent = pageButtons.transform;
+		layout.pageFlipper.pageButtons = pageButtons;
 	}
 
 	/// <summary>

@@ -2,17 +2,24 @@ using UnityEngine;
 
 /// <summary>
 /// Shows one page of the master layout at a time; the BBFlipForward and BBFlipBackward
-/// notifications turn the pages.
+/// notifications turn the pages, and BBTogglePageButtons shows or hides the page's buttons.
 /// </summary>
 public class BBPageFlipper : MonoBehaviour
 {
 	public int pageIndex;
 	public BBMasterLayout masterLayout;
+	public GameObject pageButtons;
 
 	void Start()
 	{
 		BBNotificationServer.instance.addObserver(gameObject, "BBFlipForward");
 		BBNotificationServer.instance.addObserver(gameObject, "BBFlipBackward");
+		BBNotificationServer.instance.addObserver(gameObject, "BBTogglePageButtons");
+	}
+
+	public void BBTogglePageButtons()
+	{
+		pageButtons.SetActive(!pageButtons.activeSelf);
 	}
 
 	public void BBFlipForward()
