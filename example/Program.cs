@@ -240,6 +240,12 @@ public static class Host
 		if (flipper != null && flipper.masterLayout.pageCount > 1) {
 			text.AppendLine("(page " + (flipper.pageIndex + 1) + " of " + flipper.masterLayout.pageCount + ")");
 		}
+		foreach (BBMapPan map in (BBMapPan[])UnityEngine.Object.FindObjectsOfType(typeof(BBMapPan))) {
+			Vector3 at = map.transform.localPosition;
+			var shown = map.GetComponentsInChildren<BBZoomTile>().Where(t => t.renderer.enabled).GroupBy(t => t.tileSet);
+			text.AppendLine(string.Format(CultureInfo.InvariantCulture, "[map at {0:0},{1:0} zoom {2:0.##}, tiles shown: {3}]", at.x, at.y,
+				map.GetComponentInChildren<BBMapScale>().transform.localScale.x, string.Join(", ", shown.Select(g => g.Count() + " of set " + g.Key))));
+		}
 		Dictionary<string, int> seen = new Dictionary<string, int>();
 		List<string> clickable = new List<string>();
 		foreach (BoxCollider collider in (BoxCollider[])UnityEngine.Object.FindObjectsOfType(typeof(BoxCollider))) {

@@ -11,6 +11,7 @@ public static partial class Scenes
 		Engine.RegisterScene(0, "startup", buildStartup);
 		Engine.RegisterScene(1, "mainMenu", buildMainMenu);
 		Engine.RegisterScene(2, "GamePage", buildGamePage);
+		Engine.RegisterScene(5, "map", buildMap);
 	}
 
 	/// <summary>

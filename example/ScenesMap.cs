@@ -1,14 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// What the game page takes by touch (full-screen images, swipes and taps, the page buttons).
+/// What the game page takes by touch (full-screen images, swipes and taps, the page buttons) and
+/// the map scene.
 /// </summary>
 public static partial class Scenes
 {
 	/// <summary>
 	/// A zoomable inline image opens the full-screen image. The swipe and tap recognizers sit on
 	/// SwipeNavigation and send it their messages: taps on the left, centre or right third of the
-	/// screen. The page buttons show or hide together.
+	/// screen. The page buttons (the main menu and map buttons) show or hide together.
 	/// </summary>
 	static void addTouchToGamePage(BBMasterLayout layout)
 	{
@@ -31,6 +32,7 @@ public static partial class Scenes
 
 		GameObject pageButtons = make("PageButtons", 0, 0);
 		GameObject.Find("MainMenu").transform.parent = pageButtons.transform;
+		button("Map", "Map", 250, -370, pageButtons.transform).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "map";
 		layout.pageFlipper.pageButtons = pageButtons;
 	}
 
@@ -51,5 +53,49 @@ public static partial class Scenes
 		viewer.image.imageRenderer = make("picture", 0, 0, fullScreen.transform).AddComponent<Renderer>();
 		viewer.imageFader = viewer.image.imageRenderer.gameObject.AddComponent<BBFader>();
 		return fullScreen;
+	}
+
+	/// <summary>
+	/// Scene 5: the map, through its own camera, whose world unit is half the screen height.
+	/// MapRoot scales what it holds to pixels, the units of mouse and touch moves. Map pans;
+	/// MapTiles zooms and shows the tile set for its scale. The tiles are built over one world
+	/// unit around MapTiles and load while inside the culling volume, the screen.
+	/// </summary>
+	static void buildMap()
+	{
+		label("Title", "Map", 0, 300);
+		button("Back", "Back", 0, -370).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "GamePage";
+
+		GameObject camera = make("MapCamera", 0, 0);
+		camera.AddComponent<Camera>().orthographicSize = 1;
+		GameObject screenVolume = make("CullingVolume", 0, 0, camera.transform);
+		screenVolume.transform.localScale = new Vector3(2f * Screen.width / Screen.height, 2, 10);
+		screenVolume.AddComponent<Renderer>().enabled = false;
+		GameObject root = make("MapRoot", 0, 0, camera.transform);
+		GameObject holder = make("MapHolder", 0, 0, make("MapView", 0, 0, root.transform).transform);
+
+		GameObject mapObject = make("Map", 0, 0, holder.transform);
+		mapObject.AddComponent<BoxCollider>();
+		BBMapPan map = mapObject.AddComponent<BBMapPan>();
+		map.scaleObject = holder;
+
+		GameObject tiles = make("MapTiles", 0, 0, mapObject.transform);
+		BBZoomSimple zoom = tiles.AddComponent<BBZoomSimple>();
+		tiles.AddComponent<BBMapScale>();
+		zoom.maxTilesetNumber = 2;
+		zoom.cullingVolume = screenVolume;
+		zoom.tilePrefab = prefab("tile");
+		zoom.tilePrefab.AddComponent<Renderer>().material.mainTexture = new Texture2D(256, 256) { name = "tilePlaceholder" };
+		// The placeholder is as large as the tiles at the start scale; it also sets the pan limits.
+		zoom.placeHolderTile = make("MapPlaceholder", 0, 0, mapObject.transform);
+		zoom.placeHolderTile.AddComponent<Renderer>();
+		zoom.placeHolderTile.transform.localScale = new Vector3(zoom.startScaleLandscape, zoom.startScaleLandscape, 1) * (Screen.height / 2f);
+		map.textureObj = zoom.placeHolderTile;
+		// The tiles are built over one world unit around MapTiles: these are its corners.
+		float halfUnit = Screen.height / 4f;
+		map.upperLeft = make("upperLeft", -halfUnit, halfUnit, tiles.transform);
+		map.lowerRight = make("lowerRight", halfUnit, -halfUnit, tiles.transform);
+		// Scaled last, since parenting keeps world scales.
+		root.transform.localScale = Vector3.one * (2f / Screen.height);
 	}
 }
