@@ -128,6 +128,7 @@ public class BBMasterLayout : MonoBehaviour
 		image.imageName = imageName;
 		image.listedImageSize = BBGameController.instance.book.imageSizeForKey(imageName);
 		image.loadTexture();
+		BBAchievementController.instance.gainAchievementWithImage(imageName);
 
 		float lineHeight = BBLinePool.instance.lineHeight;
 		int lines = (int)Math.Ceiling(image.finalHeight / lineHeight);
