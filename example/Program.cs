@@ -164,8 +164,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// The visible labels top to bottom (labels on one line joined left to right), then the objects
-	/// that take clicks (an enabled collider), numbered where a name repeats.
+	/// The visible labels, images and sprites top to bottom (those on one line joined left to right),
+	/// then the objects that take clicks (an enabled collider), numbered where a name repeats.
 	/// </summary>
 	public static string screenText()
 	{
@@ -173,8 +173,12 @@ public static class Host
 		text.AppendLine("=== " + Application.loadedLevelName + " ===");
 		UILabel[] labels = (UILabel[])UnityEngine.Object.FindObjectsOfType(typeof(UILabel));
 		BBInlineImage[] images = (BBInlineImage[])UnityEngine.Object.FindObjectsOfType(typeof(BBInlineImage));
+		UISprite[] sprites = (UISprite[])UnityEngine.Object.FindObjectsOfType(typeof(UISprite));
+		BBBigImage[] bigImages = (BBBigImage[])UnityEngine.Object.FindObjectsOfType(typeof(BBBigImage));
 		var items = labels.Where(l => !string.IsNullOrEmpty(l.text) && visible(l)).Select(l => (position: l.transform.position, text: l.text))
-			.Concat(images.Where(i => visible(i.imageRenderer)).Select(i => (position: i.transform.position, text: "[image " + i.imageName + " " + i.finalWidth + "x" + i.finalHeight + "]")));
+			.Concat(images.Where(i => visible(i.imageRenderer)).Select(i => (position: i.transform.position, text: "[image " + i.imageName + " " + i.finalWidth + "x" + i.finalHeight + "]")))
+			.Concat(sprites.Where(s => !string.IsNullOrEmpty(s.spriteName) && visible(s)).Select(s => (position: s.transform.position, text: "[sprite " + s.spriteName + "]")))
+			.Concat(bigImages.Where(b => b.window.activeInHierarchy).Select(b => (position: b.transform.position, text: "[big image " + b.imageRenderer.material.mainTexture?.name + " " + b.imageRenderer.transform.localScale.x + "x" + b.imageRenderer.transform.localScale.y + "]")));
 		foreach (var line in items.GroupBy(i => (int)Math.Round(i.position.y)).OrderByDescending(g => g.Key)) {
 			text.AppendLine(string.Join(" ", line.OrderBy(i => i.position.x).Select(i => i.text)));
 		}

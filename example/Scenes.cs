@@ -11,6 +11,8 @@ public static partial class Scenes
 		Engine.RegisterScene(0, "startup", buildStartup);
 		Engine.RegisterScene(1, "mainMenu", buildMainMenu);
 		Engine.RegisterScene(2, "GamePage", buildGamePage);
+		Engine.RegisterScene(3, "achievements", buildAchievements);
+		Engine.RegisterScene(4, "artGallery", buildArtGallery);
 	}
 
 	/// <summary>
@@ -29,6 +31,7 @@ public static partial class Scenes
 		control.AddComponent<BBOrientationController>();
 		make("BBSceneLoader", 0, 0, control.transform).AddComponent<BBSceneLoader>();
 		addPopupPanel(control.transform);
+		addAchievementPopup(control.transform);
 
 		GameObject creatorObject = prefab("ControllerCreator");
 		BBControllerCreator creator = creatorObject.AddComponent<BBControllerCreator>();
@@ -41,6 +44,7 @@ public static partial class Scenes
 	{
 		label("Title", "Main menu", 0, 300);
 		button("Play", "Play", 0, 0).AddComponent<BBCheckPlayerStateAction>();
+		addAchievementMenuButtons();
 	}
 
 	static void buildGamePage()
