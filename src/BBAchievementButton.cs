@@ -39,9 +39,6 @@ public class BBAchievementButton : MonoBehaviour
 
 	void OnClick()
 	{
-		if(achievementID == null || achievementID.Length < 1)
-			return;
-
 		BBAchievementPopup.popupWithAchievement(achievementID);
 	}
 }
