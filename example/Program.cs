@@ -44,7 +44,7 @@ public static class Program
 			}
 			Console.Write(Host.screenText());
 		}
-		Host.quit();
+		Host.execute("quit");
 		return 0;
 	}
 }
@@ -125,7 +125,7 @@ public static class Host
 		} catch (Exception e) {
 			Console.WriteLine("error: " + e.Message);
 		}
-		return true;
+		return parts[0] != "quit";
 	}
 
 	private static object argument(string text)
