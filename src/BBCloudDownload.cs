@@ -136,7 +136,7 @@ public class BBCloudDownload : MonoBehaviour {
 		
 		CloudConfigSet cSet = configSetWithID(bookID);
 		
-		if(configURL == null)
+		if(cSet == null)
 		{
 			errorHandler(bookID, "cannot find config set for: " + bookID);
 			return;
@@ -284,8 +284,6 @@ public class BBCloudDownload : MonoBehaviour {
 		
 		for(int i =0; i < this.bookConfigSets.Length; i++)
 		{
-			startProcessing(bookConfigSets[i].bookID);
-			
 			string[] splitCode = bookConfigSets[i].bookID.Split(new char[]{'.'});
 			
 			
@@ -298,6 +296,7 @@ public class BBCloudDownload : MonoBehaviour {
 				}
 				else //an english extended file
 				{
+					startProcessing(bookConfigSets[i].bookID);
 					downloadManifestForConfigSet(bookConfigSets[i]);
 				}
 				
@@ -310,6 +309,7 @@ public class BBCloudDownload : MonoBehaviour {
 				}
 				else //same extension
 				{
+					startProcessing(bookConfigSets[i].bookID);
 					downloadManifestForConfigSet(bookConfigSets[i]);
 				}
 			}
