@@ -10,6 +10,10 @@ public class BBOrientationController : MonoBehaviour
 	public UIResolutionMode resolutionMode = UIResolutionMode.STANDARD;
 	public float maxInlineImageWidth = 500;
 	public float maxInlineImageHeight = 400;
+	/// <summary>
+	/// Screens whose longer side has at most this many pixels use the LOW resolution assets.
+	/// </summary>
+	public int lowResolutionMaxSize = 480;
 
 	public static BBOrientationController instance {
 		get {
@@ -20,7 +24,14 @@ public class BBOrientationController : MonoBehaviour
 		}
 	}
 
+	void Awake()
+	{
+		startupOrientation();
+	}
+
 	public void startupOrientation()
 	{
+		int longSide = Screen.width > Screen.height ? Screen.width : Screen.height;
+		resolutionMode = longSide <= lowResolutionMaxSize ? UIResolutionMode.LOW : UIResolutionMode.STANDARD;
 	}
 }
