@@ -27,6 +27,8 @@ public static class Program
 				dataPath = args[i + 1];
 			} else if (args[i] == "--documents") {
 				documentsPath = args[i + 1];
+			} else if (args[i] == "--cloud") {
+				Scenes.cloudServerURL = args[i + 1];
 			}
 		}
 		Host.start(dataPath ?? Host.findDataPath(), documentsPath ?? Host.defaultDocumentsPath());

@@ -29,6 +29,7 @@ public static partial class Scenes
 		control.AddComponent<BBOrientationController>();
 		make("BBSceneLoader", 0, 0, control.transform).AddComponent<BBSceneLoader>();
 		addPopupPanel(control.transform);
+		addMenuServices(control);
 
 		GameObject creatorObject = prefab("ControllerCreator");
 		BBControllerCreator creator = creatorObject.AddComponent<BBControllerCreator>();
@@ -41,6 +42,7 @@ public static partial class Scenes
 	{
 		label("Title", "Main menu", 0, 300);
 		button("Play", "Play", 0, 0).AddComponent<BBCheckPlayerStateAction>();
+		addMenuControls();
 	}
 
 	static void buildGamePage()
@@ -74,6 +76,7 @@ public static partial class Scenes
 		make("DiceThrower", 0, 0).AddComponent<BBDiceThrower>();
 		make("SwipeNavigation", 0, 0).AddComponent<BBSwipeNavigation>();
 		button("MainMenu", "Main menu", 0, -370).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "mainMenu";
+		addGamePageControls();
 	}
 
 	/// <summary>
