@@ -33,6 +33,7 @@ public static partial class Scenes
 		make("BBSceneLoader", 0, 0, control.transform).AddComponent<BBSceneLoader>();
 		addPopupPanel(control.transform);
 		addAchievementPopup(control.transform);
+		addMenuServices(control);
 
 		GameObject creatorObject = prefab("ControllerCreator");
 		BBControllerCreator creator = creatorObject.AddComponent<BBControllerCreator>();
@@ -46,6 +47,7 @@ public static partial class Scenes
 		label("Title", "Main menu", 0, 300);
 		button("Play", "Play", 0, 0).AddComponent<BBCheckPlayerStateAction>();
 		addAchievementMenuButtons();
+		addMenuControls();
 	}
 
 	static void buildGamePage()
@@ -79,6 +81,7 @@ public static partial class Scenes
 		make("DiceThrower", 0, 0).AddComponent<BBDiceThrower>();
 		make("SwipeNavigation", 0, 0).AddComponent<BBSwipeNavigation>();
 		button("MainMenu", "Main menu", 0, -370).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "mainMenu";
+		addGamePageControls();
 	}
 
 	/// <summary>
