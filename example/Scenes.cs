@@ -74,6 +74,7 @@ public static partial class Scenes
 		make("DiceThrower", 0, 0).AddComponent<BBDiceThrower>();
 		make("SwipeNavigation", 0, 0).AddComponent<BBSwipeNavigation>();
 		button("MainMenu", "Main menu", 0, -370).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "mainMenu";
+		addBookmarksAndInventory();
 	}
 
 	/// <summary>
