@@ -26,9 +26,14 @@ public class BBMasterLayout : MonoBehaviour
 	private float lineX;
 	private float lineY;
 
+	/// <summary>
+	/// Lays out the section the page opens on and saves it, so the first section of a new game
+	/// has its back-step save too.
+	/// </summary>
 	void Start()
 	{
 		if (BBGameController.instance.section != null) {
+			BBNotificationServer.instance.postNotification("BBGameSaveNotification");
 			reflowWithSection(BBGameController.instance.section);
 			pageFlipper.doSectionChangeFlip(false);
 		}
