@@ -119,8 +119,8 @@ public class BBGameEngineCommand : MonoBehaviour
 		
 		// Unity's integer Range excludes the maximum, so every index of the list can be picked.
 		int rndID = UnityEngine.Random.Range( 0, availableGameIDs.Count );
-		// Read before the drop so the popup can still describe the item after it is gone.
-		BBInventoryItem prevItem = BBGameController.instance.character.inventoryItem( availableGameIDs[ rndID ] as string );
+		// A copy read before the drop, so the popup can still describe the item after it is gone.
+		BBInventoryItem prevItem = BBGameController.instance.character.inventoryItem( availableGameIDs[ rndID ] as string ).deepCopy();
 		BBGameController.instance.character.dropItemWithID( availableGameIDs[ rndID ] as string , 1 );
 
 		if( prevItem == null ){
