@@ -19,8 +19,7 @@ public static partial class Scenes
 
 		GameObject bookmark = prefab("BookmarkItem");
 		bookmark.AddComponent<BoxCollider>();
-		BBBookmarkItemDisplay bookmarkDisplay = bookmark.AddComponent<BBBookmarkItemDisplay>();
-		bookmarkDisplay.label = bookmark.AddComponent<UILabel>();
+		bookmark.AddComponent<BBBookmarkItemDisplay>().label = bookmark.AddComponent<UILabel>();
 		BBBookmarkListDisplay list = make("BookmarkList", -300, -420).AddComponent<BBBookmarkListDisplay>();
 		list.bookmarkPrefab = bookmark;
 		list.spacing = 36;

@@ -60,6 +60,9 @@ public class SavesTests
 		Host.execute("Play OnClick");
 		Assert.Equal("Section 150", text("BookmarkItem(Clone)"));
 		Assert.Equal("Press a bookmark to return to it.\nBookmarks left: 1", text("BookmarkNote"));
+		BBConfigManager.instance.configuration["bookmarks note"] = "Your bookmarks:";
+		BBNotificationServer.instance.postNotification("BBConfigDidUpdate");
+		Assert.Equal("Your bookmarks:", text("BookmarkNote"));
 
 		Host.execute("BookmarkItem(Clone) buttonDidPress");
 		Assert.Equal("Return to Section 150?", text("PopupText"));
