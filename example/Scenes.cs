@@ -82,6 +82,7 @@ public static partial class Scenes
 		make("SwipeNavigation", 0, 0).AddComponent<BBSwipeNavigation>();
 		button("MainMenu", "Main menu", 0, -370).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "mainMenu";
 		addGamePageControls();
+		addBookmarksAndInventory();
 	}
 
 	/// <summary>

@@ -69,11 +69,11 @@ public class MenuTests
 	{
 		TestWorld.startGame();
 		BBSceneLoadController loader = UnityEngine.Object.FindObjectOfType(typeof(BBSceneLoadController)) as BBSceneLoadController;
-		loader.loadLevelInBackground("GamePage");
+		loader.loadLevelInBackground("achievements");
 		Engine.Run(0.4f);
 		Assert.Equal("mainMenu", Application.loadedLevelName);
 		Engine.Run(0.2f);
-		Assert.Equal("GamePage", Application.loadedLevelName);
+		Assert.Equal("achievements", Application.loadedLevelName);
 
 		Host.execute("MainMenu OnClick");
 		Assert.Equal(1, Application.loadedLevel);
@@ -81,9 +81,9 @@ public class MenuTests
 
 		UnityEngine.Object.Destroy(GameObject.Find("BBSceneLoader"));
 		Engine.Step();
-		loader.loadLevelInBackground(2);
+		loader.loadLevelInBackground(3);
 		Engine.Step();
-		Assert.Equal("GamePage", Application.loadedLevelName);
+		Assert.Equal("achievements", Application.loadedLevelName);
 
 		GameObject autoLoader = Scenes.prefab("AutoLoad");
 		autoLoader.AddComponent<BBAutoLoadBook>();
