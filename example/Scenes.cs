@@ -11,6 +11,8 @@ public static partial class Scenes
 		Engine.RegisterScene(0, "startup", buildStartup);
 		Engine.RegisterScene(1, "mainMenu", buildMainMenu);
 		Engine.RegisterScene(2, "GamePage", buildGamePage);
+		Engine.RegisterScene(3, "achievements", buildAchievements);
+		Engine.RegisterScene(4, "artGallery", buildArtGallery);
 		Engine.RegisterScene(5, "map", buildMap);
 	}
 
@@ -31,6 +33,8 @@ public static partial class Scenes
 		control.AddComponent<BBDebugConsole>();
 		make("BBSceneLoader", 0, 0, control.transform).AddComponent<BBSceneLoader>();
 		addPopupPanel(control.transform);
+		addAchievementPopup(control.transform);
+		addMenuServices(control);
 
 		GameObject creatorObject = prefab("ControllerCreator");
 		BBControllerCreator creator = creatorObject.AddComponent<BBControllerCreator>();
@@ -43,6 +47,8 @@ public static partial class Scenes
 	{
 		label("Title", "Main menu", 0, 300);
 		button("Play", "Play", 0, 0).AddComponent<BBCheckPlayerStateAction>();
+		addAchievementMenuButtons();
+		addMenuControls();
 	}
 
 	static void buildGamePage()
@@ -76,6 +82,8 @@ public static partial class Scenes
 		make("DiceThrower", 0, 0).AddComponent<BBDiceThrower>();
 		make("SwipeNavigation", 0, 0).AddComponent<BBSwipeNavigation>();
 		button("MainMenu", "Main menu", 0, -370).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "mainMenu";
+		addGamePageControls();
+		addBookmarksAndInventory();
 		addTouchToGamePage(layout);
 	}
 

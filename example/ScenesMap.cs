@@ -9,7 +9,7 @@ public static partial class Scenes
 	/// <summary>
 	/// A zoomable inline image opens the full-screen image. The swipe and tap recognizers sit on
 	/// SwipeNavigation and send it their messages: taps on the left, centre or right third of the
-	/// screen. The page buttons (the main menu and map buttons) show or hide together.
+	/// screen. The page buttons (those of the bottom row and the map button) show or hide together.
 	/// </summary>
 	static void addTouchToGamePage(BBMasterLayout layout)
 	{
@@ -31,8 +31,10 @@ public static partial class Scenes
 		}
 
 		GameObject pageButtons = make("PageButtons", 0, 0);
-		GameObject.Find("MainMenu").transform.parent = pageButtons.transform;
-		button("Map", "Map", 250, -370, pageButtons.transform).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "map";
+		foreach (string name in new string[] { "MainMenu", "Close", "AddBookmark", "Restart" }) {
+			GameObject.Find(name).transform.parent = pageButtons.transform;
+		}
+		button("Map", "Map", -150, -370, pageButtons.transform).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "map";
 		layout.pageFlipper.pageButtons = pageButtons;
 	}
 

@@ -3,6 +3,22 @@ using Xunit;
 
 public class ImageTests
 {
+	/// <summary>
+	/// Section 80, through its link on section 1: it shows the tower image.
+	/// </summary>
+	static BBInlineImage openWatchtower()
+	{
+		TestWorld.startGame();
+		Host.execute("Play OnClick");
+		foreach (BBStoryLinkAction link in (BBStoryLinkAction[])Object.FindObjectsOfType(typeof(BBStoryLinkAction))) {
+			if (link.GetComponent<UILabel>().text == "Turn to 80") {
+				link.SendMessage("OnClick");
+			}
+		}
+		Host.settle();
+		return pageImage("tower");
+	}
+
 	static BBInlineImage pageImage(string name)
 	{
 		return Host.find("image_" + name).GetComponent<BBInlineImage>();
@@ -11,11 +27,7 @@ public class ImageTests
 	[Fact]
 	public void SectionImageShowsWithinTheLimitsAndOpensFullScreen()
 	{
-		TestWorld.startGame();
-		Host.execute("Play OnClick");
-		Host.execute("Autoplay_activeLink#2 OnClick");
-
-		BBInlineImage tower = pageImage("tower");
+		BBInlineImage tower = openWatchtower();
 		Assert.Equal(500, tower.finalWidth);
 		Assert.Equal(375, tower.finalHeight);
 		Assert.Equal("tower", tower.imageRenderer.material.mainTexture.name);
@@ -35,10 +47,7 @@ public class ImageTests
 	[Fact]
 	public void SizingKeepsSmallImagesAndScalesByTheLongerSideThenTheScreen()
 	{
-		TestWorld.startGame();
-		Host.execute("Play OnClick");
-		Host.execute("Autoplay_activeLink#2 OnClick");
-		BBInlineImage image = pageImage("tower");
+		BBInlineImage image = openWatchtower();
 
 		image.listedImageSize = new Vector2(400, 300);
 		image.loadTexture();
@@ -62,10 +71,7 @@ public class ImageTests
 	[Fact]
 	public void ZoomFollowsTheConfigAndItsExceptionList()
 	{
-		TestWorld.startGame();
-		Host.execute("Play OnClick");
-		Host.execute("Autoplay_activeLink#2 OnClick");
-		BBInlineImage image = pageImage("tower");
+		BBInlineImage image = openWatchtower();
 		Assert.True(image.GetComponent<BoxCollider>().enabled);
 
 		image.imageName = "cave";
@@ -81,10 +87,7 @@ public class ImageTests
 	[Fact]
 	public void LoaderKeepsImagesUntilTheCacheIsCleared()
 	{
-		TestWorld.startGame();
-		Host.execute("Play OnClick");
-		Host.execute("Autoplay_activeLink#2 OnClick");
-		BBInlineImage image = pageImage("tower");
+		BBInlineImage image = openWatchtower();
 		Texture first = image.imageRenderer.material.mainTexture;
 
 		PlayerPrefs.SetInt("BBSkinMode", 1);
