@@ -16,12 +16,7 @@ public class ImageTests
 			}
 		}
 		Host.settle();
-		return pageImage("tower");
-	}
-
-	static BBInlineImage pageImage(string name)
-	{
-		return Host.find("image_" + name).GetComponent<BBInlineImage>();
+		return Host.find("image_tower").GetComponent<BBInlineImage>();
 	}
 
 	[Fact]
