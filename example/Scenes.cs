@@ -71,7 +71,7 @@ public static partial class Scenes
 		inlineImage.imageRenderer = make("picture", 0, 0, image.transform).AddComponent<Renderer>();
 		layout.imagePrefab = image;
 
-		make("DiceThrower", 0, 0).AddComponent<BBDiceThrower>();
+		addDiceThrower();
 		make("SwipeNavigation", 0, 0).AddComponent<BBSwipeNavigation>();
 		button("MainMenu", "Main menu", 0, -370).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "mainMenu";
 	}
