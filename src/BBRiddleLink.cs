@@ -48,10 +48,10 @@ public class BBRiddleLink : BBPopupLink
 	}
 
 	/// <summary>
-	/// This is declared virtual rather than override, so it is only reached through a BBRiddleLink
-	/// reference. The lockout item is read from the game controller's character, not the argument.
+	/// Holding the configured lockout item closes every riddle. The lockout item is read from the
+	/// game controller's character, not the argument.
 	/// </summary>
-	public virtual bool isActiveFor(BBCharacter character) {
+	public override bool isActiveFor(BBCharacter character) {
 		string timeHackItemID = BBConfigManager.instance.stringForKey("riddle lockout gameid");
 		if (timeHackItemID != null) {
 			if (BBGameController.instance.character.inventoryItemQuantity(timeHackItemID) > 0) {
