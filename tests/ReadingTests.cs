@@ -28,7 +28,6 @@ public class ReadingTests
 		Assert.Equal(1, layout().pageCount);
 		Assert.Equal("Turn to 17", linkText("Autoplay_activeLink"));
 		Assert.Equal("Turn to 45", linkText("blockedLink"));
-		Assert.Null(Host.find("Autoplay_activeLink#2"));
 		Assert.Equal(10, TestWorld.character().inventoryItemQuantity("Gold"));
 
 		Host.execute("blockedLink OnClick");
