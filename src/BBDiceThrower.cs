@@ -11,7 +11,7 @@ public class BBDiceThrower : MonoBehaviour
 	public string delegateMessage;
 	public bool continueDiceTesting;
 	public BBDie[] dice;
-	public float rollTime = 1f;
+	public float rollTime = 0.5f;
 	private int diceThrown;
 
 	/// <summary>

@@ -58,13 +58,13 @@ public class DiceTests
 		int total = seededTotal(2);
 		BBStoryLinkAction roll = Host.find("Autoplay_activeLink").GetComponent<BBStoryLinkAction>();
 		roll.OnClick();
-		Engine.Run(0.5f);
+		Engine.Run(0.25f);
 		Assert.Equal(2, diceShown().Length);
 		Assert.Equal(Color.grey, diceShown()[0].GetComponent<UILabel>().color);
 		Assert.Null(Host.find("PopupText"));
 		Assert.False(Host.find("SwipeNavigation").GetComponent<BBSwipeNavigation>().navigationEnabled);
 
-		Engine.Run(1f);
+		Engine.Run(0.5f);
 		Assert.Equal("You rolled " + total + ".", text("PopupText"));
 		Assert.Equal("[" + diceShown()[0].value + "]", diceShown()[0].GetComponent<UILabel>().text);
 		Assert.Equal(total, character.inventoryItemQuantity("Roll20"));
