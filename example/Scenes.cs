@@ -77,6 +77,7 @@ public static partial class Scenes
 		layout.imagePrefab = image;
 
 		addDiceThrower();
+		addCombat();
 		make("SwipeNavigation", 0, 0).AddComponent<BBSwipeNavigation>();
 		button("MainMenu", "Main menu", 0, -370).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "mainMenu";
 	}
