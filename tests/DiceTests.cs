@@ -15,7 +15,7 @@ public class DiceTests
 	/// <summary>
 	/// A new game opened at that section, with quick dice or not.
 	/// </summary>
-	static BBCharacter openSection(int sectionID, bool quickDice = true)
+	internal static BBCharacter openSection(int sectionID, bool quickDice = true)
 	{
 		TestWorld.startGame();
 		Host.execute("Play OnClick");
@@ -26,21 +26,27 @@ public class DiceTests
 	}
 
 	/// <summary>
-	/// The total the next throw of that many dice will give: the random seed is set, and set
-	/// again after the dice were counted.
+	/// The values the next throw of that many dice will give: the random seed is set, and set
+	/// again after the dice were read.
 	/// </summary>
-	static int seededTotal(int dice)
+	internal static int[] seededDice(int dice)
 	{
 		UnityEngine.Random.seed = 7;
+		int[] values = (int[])BBRollLink.randomDiceValues(dice).ToArray(typeof(int));
+		UnityEngine.Random.seed = 7;
+		return values;
+	}
+
+	static int seededTotal(int dice)
+	{
 		int total = 0;
-		foreach (int value in BBRollLink.randomDiceValues(dice)) {
+		foreach (int value in seededDice(dice)) {
 			total += value;
 		}
-		UnityEngine.Random.seed = 7;
 		return total;
 	}
 
-	static string text(string name)
+	internal static string text(string name)
 	{
 		GameObject found = Host.find(name);
 		return found == null ? null : found.GetComponent<UILabel>().text;
