@@ -157,7 +157,7 @@ public class CombatTests
 
 	static List<BBInventoryItem> droppable(BBCharacter character)
 	{
-		return character.inventory.Values.Cast<BBInventoryItem>().Where(i => i.type == "misc" && i.quantity > 0).ToList();
+		return character.inventory.Values.Cast<BBInventoryItem>().Where(i => (i.type == "misc" || i.type == "healing" || i.type == "damage") && i.quantity > 0).ToList();
 	}
 
 	[Fact]
