@@ -19,9 +19,6 @@ public class BBFader : MonoBehaviour
 	/// </summary>
 	public void fadeOut(float duration)
 	{
-		if (!gameObject.activeInHierarchy) {
-			return;
-		}
 		UIWidget widget = GetComponent<UIWidget>();
 		float startAlpha = widget.color.a;
 		BBAnimationHelper.lerpMe(this, duration, delegate(float t) {
