@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -16,19 +17,24 @@ public class BBFader : MonoBehaviour
 
 	public void startFadeIn(bool fadeIn)
 	{
-		fadeTo(fadeIn ? visibleAlpha : 0f, fadeTime);
+		fadeTo(fadeIn ? visibleAlpha : 0f, fadeTime, null);
 	}
 
+	/// <summary>
+	/// Fades to transparent over duration seconds, then hides the object.
+	/// </summary>
 	public void fadeOut(float duration)
 	{
-		fadeTo(0f, duration);
+		fadeTo(0f, duration, delegate {
+			gameObject.SetActive(false);
+		});
 	}
 
 	/// <summary>
 	/// Lerps the alpha from its current value; the colour's other channels stay as they were at the
 	/// start.
 	/// </summary>
-	private void fadeTo(float alpha, float duration)
+	private void fadeTo(float alpha, float duration, Action done)
 	{
 		UIWidget widget = GetComponent<UIWidget>();
 		Color color = widget != null ? widget.color : renderer.material.color;
@@ -40,6 +46,6 @@ public class BBFader : MonoBehaviour
 			} else {
 				renderer.material.color = color;
 			}
-		}, null);
+		}, done);
 	}
 }
