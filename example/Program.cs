@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -12,6 +13,7 @@ using UnityEngine;
 /// standard input:
 ///   &lt;object name&gt;[#n] &lt;message&gt; [argument]   a message to the n-th active object of that name
 ///   type &lt;text&gt;                              types into the popup's text input
+///   set &lt;object&gt; &lt;field&gt; &lt;value&gt;             sets a script's public field, as the inspector does
 ///   wait &lt;seconds&gt;                           lets game time pass
 ///   mouse &lt;x&gt; &lt;y&gt;, mouse down [&lt;object&gt;], mouse up, scroll &lt;amount&gt;, touch [&lt;x&gt; &lt;y&gt; ...]
 ///                                            pointer input (screen pixels from the bottom left)
@@ -113,6 +115,11 @@ public static class Host
 				find("PopupInputText").GetComponent<UILabel>().text = command.Substring(4).Trim();
 				return true;
 			}
+			if (parts[0] == "set") {
+				string[] setParts = command.Split(new char[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+				setField(find(setParts[1]), setParts[2], setParts[3]);
+				return true;
+			}
 			if (parts[0] == "wait") {
 				Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));
 				return true;
@@ -186,6 +193,21 @@ public static class Host
 		if (target != null) {
 			target.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
 		}
+	}
+
+	/// <summary>
+	/// Sets a public field of a script on the object, as the inspector does while the game runs.
+	/// </summary>
+	private static void setField(GameObject target, string field, string value)
+	{
+		foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>()) {
+			FieldInfo info = script.GetType().GetField(field);
+			if (info != null) {
+				info.SetValue(script, Convert.ChangeType(value, info.FieldType, CultureInfo.InvariantCulture));
+				return;
+			}
+		}
+		Console.WriteLine("no field " + field + " on " + target.name);
 	}
 
 	private static object argument(string text)

@@ -31,6 +31,7 @@ public static partial class Scenes
 		control.AddComponent<BBScreenShotController>();
 		control.AddComponent<BBOrientationController>();
 		control.AddComponent<BBDebugConsole>();
+		control.AddComponent<BBAutoPlayer>();
 		make("BBSceneLoader", 0, 0, control.transform).AddComponent<BBSceneLoader>();
 		addPopupPanel(control.transform);
 		addAchievementPopup(control.transform);
@@ -80,7 +81,7 @@ public static partial class Scenes
 		layout.imagePrefab = image;
 
 		addDiceThrower();
-		addCombat();
+		addCombat(layoutObject);
 		make("SwipeNavigation", 0, 0).AddComponent<BBSwipeNavigation>();
 		button("MainMenu", "Main menu", 0, -370).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "mainMenu";
 		addGamePageControls();

@@ -3,15 +3,16 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>
-	/// The game page's combat sheet, in rows above the popup: the fighters' skill, stamina and luck;
+	/// The game page's combat sheet, shown over the page during a fight, in rows above the popup: the fighters' skill, stamina and luck;
 	/// the attack strength sums with the four dice viewers; the attack strengths and the slashes;
 	/// the luck and next-enemy notes. And the random-drop controller, tagged dropController.
 	/// </summary>
-	static void addCombat()
+	static void addCombat(GameObject page)
 	{
 		GameObject sheet = make("CombatController", 0, 0);
 		sheet.tag = "combatController";
 		BBFFCombatController combat = sheet.AddComponent<BBFFCombatController>();
+		sheet.AddComponent<BBCombatSheet>().page = page;
 		combat.playerDieColor = Color.white;
 		combat.enemyDieColor = Color.red;
 		combat.luckDieColor = Color.green;
@@ -50,6 +51,7 @@ public static partial class Scenes
 		combat.nextEnemyName = sheetLabel("NextEnemyName", "", 150, 350, sheet);
 		combat.nextEnemyName.gameObject.AddComponent<BBUILabelContent>();
 
+		sheet.transform.localScale = Vector3.zero;
 		make("DropController", 0, 0).AddComponent<BBDropController>().tag = "dropController";
 	}
 
