@@ -158,6 +158,10 @@ public class BBGameController : MonoBehaviour
 		if( nonGameBook ){
 			return;
 		}
+		// Quitting before a game was opened leaves no character to save.
+		if( character == null ){
+			return;
+		}
 					
 		// otherwise...
 		autoSave();

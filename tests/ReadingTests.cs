@@ -95,6 +95,8 @@ public class ReadingTests
 	{
 		string documents = TestWorld.newDocumentsFolder();
 		TestWorld.startGame(documents);
+		Host.quit();
+		TestWorld.startGame(documents);
 		Host.execute("Play OnClick");
 		Host.execute("Autoplay_activeLink OnClick");
 		TestWorld.character().pickupItemWithID("Lantern", 1);
