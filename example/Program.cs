@@ -121,7 +121,7 @@ public static class Host
 				return true;
 			}
 			if (parts[0] == "wait") {
-				Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));
+				Engine.Run(parse(parts[1]));
 				return true;
 			}
 			if (pointer(command.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))) {
