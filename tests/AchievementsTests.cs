@@ -22,7 +22,7 @@ public class AchievementsTests
 	static void playTo(int sectionID)
 	{
 		Host.execute("Play OnClick");
-		GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>().linkActionTo(sectionID);
+		TestWorld.layout().linkActionTo(sectionID);
 		Host.settle();
 	}
 

@@ -9,11 +9,7 @@ public class AutoplayTests
 {
 	static BBAutoPlayer openPageAndFindAutoplayer(int sectionID)
 	{
-		TestWorld.startGame();
-		Host.execute("Play OnClick");
-		if (sectionID != 1) {
-			GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>().linkActionTo(sectionID);
-		}
+		TestWorld.openSection(sectionID);
 		return Object.FindObjectOfType(typeof(BBAutoPlayer)) as BBAutoPlayer;
 	}
 

@@ -11,7 +11,7 @@ public class CombatTests
 {
 	static string text(string name)
 	{
-		return DiceTests.text(name);
+		return TestWorld.text(name);
 	}
 
 	static void press(int button)

@@ -9,7 +9,7 @@ public class DiceTests
 {
 	static BBMasterLayout layout()
 	{
-		return GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
+		return TestWorld.layout();
 	}
 
 	/// <summary>
@@ -17,12 +17,9 @@ public class DiceTests
 	/// </summary>
 	internal static BBCharacter openSection(int sectionID, bool quickDice = true)
 	{
-		TestWorld.startGame();
-		Host.execute("Play OnClick");
+		BBCharacter character = TestWorld.openSection(sectionID);
 		PlayerPrefs.SetInt("BBQuickdiceOn", quickDice ? 1 : 0);
-		layout().linkActionTo(sectionID);
-		Host.settle();
-		return TestWorld.character();
+		return character;
 	}
 
 	/// <summary>
@@ -46,10 +43,9 @@ public class DiceTests
 		return total;
 	}
 
-	internal static string text(string name)
+	static string text(string name)
 	{
-		GameObject found = Host.find(name);
-		return found == null ? null : found.GetComponent<UILabel>().text;
+		return TestWorld.text(name);
 	}
 
 	static BBDie[] diceShown()

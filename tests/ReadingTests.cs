@@ -7,12 +7,12 @@ public class ReadingTests
 {
 	static BBMasterLayout layout()
 	{
-		return GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
+		return TestWorld.layout();
 	}
 
 	static string linkText(string name)
 	{
-		return Host.find(name).GetComponent<UILabel>().text;
+		return TestWorld.text(name);
 	}
 
 	[Fact]

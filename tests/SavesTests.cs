@@ -11,7 +11,7 @@ public class SavesTests
 
 	static string text(string name)
 	{
-		return Host.find(name).GetComponent<UILabel>().text;
+		return TestWorld.text(name);
 	}
 
 	/// <summary>
@@ -112,7 +112,7 @@ public class SavesTests
 
 		Host.execute("Autoplay_activeLink#2 OnClick");
 		Host.execute("AddBookmark OnClick");
-		GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>().linkActionTo(-1);
+		TestWorld.layout().linkActionTo(-1);
 		Host.settle();
 		Host.execute("Play OnClick");
 		Assert.Equal("You have died. Go back to your last bookmark, or start again?", text("PopupText"));

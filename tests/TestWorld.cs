@@ -49,6 +49,32 @@ public static class TestWorld
 		return BBGameController.instance.character;
 	}
 
+	public static BBMasterLayout layout()
+	{
+		return GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
+	}
+
+	/// <summary>
+	/// A new game, played from the main menu and taken to that section.
+	/// </summary>
+	public static BBCharacter openSection(int sectionID)
+	{
+		startGame();
+		Host.execute("Play OnClick");
+		layout().linkActionTo(sectionID);
+		Host.settle();
+		return character();
+	}
+
+	/// <summary>
+	/// The text of the label on the n-th active object of that name, or null when there is none.
+	/// </summary>
+	public static string text(string name)
+	{
+		GameObject found = Host.find(name);
+		return found == null ? null : found.GetComponent<UILabel>().text;
+	}
+
 	/// <summary>
 	/// The config manager and notification server alone, for tests of the model classes.
 	/// </summary>
