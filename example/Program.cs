@@ -247,7 +247,7 @@ public static class Host
 
 	/// <summary>
 	/// The visible labels, images and sprites top to bottom (those on one line joined left to right),
-	/// then the objects that take clicks (an enabled collider), numbered where a name repeats.
+	/// the game page's page line with the font and size of the page's text, then the objects that take clicks (an enabled collider), numbered where a name repeats.
 	/// </summary>
 	public static string screenText()
 	{
@@ -265,8 +265,9 @@ public static class Host
 			text.AppendLine(string.Join(" ", line.OrderBy(i => i.position.x).Select(i => i.text)));
 		}
 		BBPageFlipper flipper = UnityEngine.Object.FindObjectOfType(typeof(BBPageFlipper)) as BBPageFlipper;
-		if (flipper != null && flipper.masterLayout.pageCount > 1) {
-			text.AppendLine("(page " + (flipper.pageIndex + 1) + " of " + flipper.masterLayout.pageCount + ")");
+		if (flipper != null && flipper.masterLayout.pageCount > 0) {
+			UILabel pageText = ((BBLayoutPage)flipper.masterLayout.pages[flipper.pageIndex]).GetComponentInChildren<UILabel>();
+			text.AppendLine("(page " + (flipper.pageIndex + 1) + " of " + flipper.masterLayout.pageCount + (pageText == null ? "" : ", " + pageText.trueTypeFont.name + " " + pageText.GetComponent<BBLayoutItem>().fontSize) + ")");
 		}
 		foreach (BBMapPan map in (BBMapPan[])UnityEngine.Object.FindObjectsOfType(typeof(BBMapPan))) {
 			Vector3 at = map.transform.localPosition;

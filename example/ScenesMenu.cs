@@ -13,7 +13,7 @@ public static partial class Scenes
 	public static string cloudServerURL;
 
 	/// <summary>
-	/// Scene control parts: the font sets and the listener that the device messages on resume.
+	/// Scene control parts: the font sets and text size and the listener that the device messages on resume.
 	/// </summary>
 	static void addMenuServices(GameObject control)
 	{
@@ -27,6 +27,7 @@ public static partial class Scenes
 		}
 		fonts.labelFont = new Font("label");
 		fonts.handwrittenFont = new Font("handwritten");
+		fonts.currentFontSize = 24;
 		make("iOSListener", 0, 0, control.transform).AddComponent<BBiOSListener>();
 	}
 
@@ -43,21 +44,22 @@ public static partial class Scenes
 	static void addMenuControls()
 	{
 		button("Credits", "Credits", 0, -60).AddComponent<BBShowCreditsAction>();
-		button("English", "English", -100, -120).AddComponent<BBChangeLanguageAction>().language = BBLanguage.ENGLISH;
-		button("Francais", "Français", 100, -120).AddComponent<BBChangeLanguageAction>().language = BBLanguage.FRENCH;
+		Transform window = make("SettingsWindow", 0, 0).AddComponent<BBSettingsWindow>().transform;
+		button("English", "English", -100, -120, window).AddComponent<BBChangeLanguageAction>().language = BBLanguage.ENGLISH;
+		button("Francais", "Français", 100, -120, window).AddComponent<BBChangeLanguageAction>().language = BBLanguage.FRENCH;
 
-		label("TextSizeLabel", "Text size", -100, -180);
-		GameObject sliderObject = make("TextSizeSlider", 100, -180);
+		label("TextSizeLabel", "Text size", -100, -180, window);
+		GameObject sliderObject = make("TextSizeSlider", 100, -180, window);
 		sliderObject.AddComponent<UISlider>();
-		sliderObject.AddComponent<BBSliderWithValueLabel>().valueLabel = label("TextSizeValue", "", 100, 0, sliderObject.transform).GetComponent<UILabel>();
+		sliderObject.AddComponent<BBTextSizeSlider>().valueLabel = label("TextSizeValue", "", 100, 0, sliderObject.transform).GetComponent<UILabel>();
 
-		GameObject title = make("SettingsTitle", 0, -240);
+		GameObject title = make("SettingsTitle", 0, -240, window);
 		title.AddComponent<TextMesh>().font = new Font("label");
 		title.AddComponent<Renderer>();
 		BBConfigTextMesh titleText = title.AddComponent<BBConfigTextMesh>();
 		titleText.configKey = "settings title";
 		titleText.maxWidth = 300;
-		button("CloseSettings", "Close settings", 0, -300).AddComponent<BBCloseSettingsWindowAction>();
+		button("CloseSettings", "Close settings", 0, -300, window).AddComponent<BBCloseSettingsWindowAction>();
 
 		if (cloudServerURL != null) {
 			addCloudDownload();

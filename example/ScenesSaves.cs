@@ -3,8 +3,8 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>
-	/// GamePage: the place-bookmark and restart buttons, the bookmark list with its item prefab and
-	/// note, the "SimpleFader" used when a bookmark is resumed, and the inventory creator with its
+	/// GamePage: the place-bookmark and restart buttons, the settings window holding the bookmark
+	/// list with its item prefab and note, the "SimpleFader" used when a bookmark is resumed, and the inventory creator with its
 	/// landscape and portrait prefabs (shown on the BBShowInventory notification).
 	/// </summary>
 	static void addBookmarksAndInventory()
@@ -20,7 +20,8 @@ public static partial class Scenes
 		GameObject bookmark = prefab("BookmarkItem");
 		bookmark.AddComponent<BoxCollider>();
 		bookmark.AddComponent<BBBookmarkItemDisplay>().label = bookmark.AddComponent<UILabel>();
-		BBBookmarkListDisplay list = make("BookmarkList", -300, -420).AddComponent<BBBookmarkListDisplay>();
+		Transform window = make("SettingsWindow", 0, 0).AddComponent<BBSettingsWindow>().transform;
+		BBBookmarkListDisplay list = make("BookmarkList", -300, -420, window).AddComponent<BBBookmarkListDisplay>();
 		list.bookmarkPrefab = bookmark;
 		list.spacing = 36;
 		list.note = label("BookmarkNote", "", 0, 0, list.transform).AddComponent<BBUILabelContent>();

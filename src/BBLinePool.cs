@@ -1,13 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// The text lines of the layout: their height.
+/// The text lines of the layout: their height, lineSpacing times the font controller's current
+/// font size.
 /// </summary>
 public class BBLinePool : MonoBehaviour
 {
 	private static BBLinePool sharedInstance = null;
 
-	public float lineHeight = 36;
+	public float lineSpacing = 1.5f;
+
+	public float lineHeight {
+		get { return BBFontController.instance.currentFontSize * lineSpacing; }
+	}
 
 	public static BBLinePool instance {
 		get {

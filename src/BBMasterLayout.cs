@@ -3,9 +3,10 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Lays the current section out into pages: words fill lines of BBLinePool.instance.lineHeight,
-/// lines fill pages of pageHeight. Each link becomes one BBStoryLinkAction object holding its
-/// words, named "Autoplay_activeLink" while it is active.
+/// Lays the current section out into pages: words, in the font controller's regular font and
+/// current size, fill lines of BBLinePool.instance.lineHeight, lines fill pages of pageHeight.
+/// Each link becomes one BBStoryLinkAction object holding its words, named "Autoplay_activeLink"
+/// while it is active.
 /// </summary>
 public class BBMasterLayout : MonoBehaviour
 {
@@ -110,8 +111,12 @@ public class BBMasterLayout : MonoBehaviour
 	{
 		GameObject itemObject = Instantiate(prefab) as GameObject;
 		itemObject.name = prefab.name;
-		itemObject.GetComponent<UILabel>().text = text;
-		return itemObject.GetComponent<BBLayoutItem>();
+		UILabel label = itemObject.GetComponent<UILabel>();
+		label.text = text;
+		label.trueTypeFont = BBFontController.instance.regularTextFont();
+		BBLayoutItem item = itemObject.GetComponent<BBLayoutItem>();
+		item.fontSize = BBFontController.instance.currentFontSize;
+		return item;
 	}
 
 	private void placeLink(BBStoryLink link)

@@ -12,7 +12,7 @@ public class BBSliderWithValueLabel : MonoBehaviour
 	public float min = 1f;
 	public float max = 50f;
     
-    void Start()
+    protected virtual void Start()
     {
         slider = GetComponent<UISlider>();
     }

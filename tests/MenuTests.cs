@@ -16,8 +16,6 @@ public class MenuTests
 		public List<string> calls = new List<string>();
 		void setBookToLoad() { calls.Add("setBookToLoad"); }
 		void resumed() { calls.Add("resumed"); }
-		void BBCloseSettingsNotification() { calls.Add("close"); }
-		void BBResetDragPositionNotification() { calls.Add("drag"); }
 	}
 
 	[Fact]
@@ -190,18 +188,28 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void SettingsWidgetsMapTheSliderWrapFontSetsAndPostTheirNotifications()
+	public void TextSizeAndFontSetReachTheNextLayout()
+	{
+		TestWorld.startGame();
+		Host.execute("Play OnClick");
+		Assert.Contains("(page 1 of 1, classic 24)", Host.screenText());
+		Host.execute("MainMenu OnClick");
+		Host.execute("TextSizeSlider OnSliderChange 1");
+		Host.execute("_SCENE_CONTROL incrementFontSetIndex 1");
+		Host.execute("Play OnClick");
+		Assert.Contains("(page 1 of 3, modern 50)", Host.screenText());
+	}
+
+	[Fact]
+	public void SettingsWidgetsMapTheSliderWrapFontSetsAndCloseTheWindow()
 	{
 		string documents = TestWorld.newDocumentsFolder();
 		TestWorld.startGame(documents);
-		GameObject sliderObject = Host.find("TextSizeSlider");
-		BBSliderWithValueLabel slider = sliderObject.GetComponent<BBSliderWithValueLabel>();
-		slider.setInitialSliderValue(25.5f);
-		Assert.Equal(0.5f, sliderObject.GetComponent<UISlider>().sliderValue);
-		Assert.Equal("25.5", slider.valueLabel.text);
-		sliderObject.GetComponent<UISlider>().sliderValue = 0f;
-		Assert.Equal(1f, slider.sliderValue);
-		Assert.Equal("1", slider.valueLabel.text);
+		Assert.Equal("24", TestWorld.text("TextSizeValue"));
+		Assert.Equal(23f / 49f, Host.find("TextSizeSlider").GetComponent<UISlider>().sliderValue, 5);
+		Host.execute("TextSizeSlider OnSliderChange 0");
+		Assert.Equal("1", TestWorld.text("TextSizeValue"));
+		Assert.Equal(1f, BBFontController.instance.currentFontSize);
 
 		BBFontController fonts = BBFontController.instance;
 		fonts.incrementFontSetIndex(1);
@@ -218,13 +226,14 @@ public class MenuTests
 		BBConfigManager.instance.addBookConfigEntry("settings title", "Réglages");
 		Assert.Equal("Réglages", title.text);
 
-		Receiver receiver = new GameObject("receiver").AddComponent<Receiver>();
-		BBNotificationServer.instance.addObserver(receiver.gameObject, "BBCloseSettingsNotification");
-		BBNotificationServer.instance.addObserver(receiver.gameObject, "BBResetDragPositionNotification");
+		GameObject window = GameObject.Find("SettingsWindow");
+		window.transform.localPosition = new Vector3(0, 200, 0);
 		Host.find("CloseSettings").SendMessage("OnClick");
-		Assert.Equal(new[] { "close" }, receiver.calls);
+		Assert.Null(Host.find("English"));
+		Assert.DoesNotContain("Close settings", Host.screenText());
+		Assert.Equal(new Vector3(0, 200, 0), window.transform.localPosition);
 		Engine.Run(1.2f);
-		Assert.Equal(new[] { "close", "drag" }, receiver.calls);
+		Assert.Equal(Vector3.zero, window.transform.localPosition);
 
 		BBConfigManager.instance.configuration["moreGamebooksLink_desktop"] = "http://localhost/more";
 		BBConfigManager.openMoreBooksLink();

@@ -19,6 +19,9 @@ public class UILabel : UIWidget
 {
 	[SerializeField] string mText = "";
 
+	// The dynamic font the text is drawn in.
+	public Font trueTypeFont;
+
 	public string text
 	{
 		get { return mText; }

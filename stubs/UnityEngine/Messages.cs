@@ -70,7 +70,8 @@ namespace UnityEngine
 			return true;
 		}
 
-		// Calls the receiver of that name: the one-parameter overload that accepts the value, or else the parameterless one.
+		// Calls the receiver of that name: the one-parameter overload that accepts the value (an int also
+		// reaches a float parameter), or else the parameterless one.
 		internal static bool Deliver(MonoBehaviour target, string name, object value, bool hasValue)
 		{
 			MethodInfo none = null;
@@ -81,9 +82,11 @@ namespace UnityEngine
 				{
 					if (none == null) none = m;
 				}
-				else if (hasValue && Accepts(ps[0].ParameterType, value))
+				else if (hasValue)
 				{
-					Run(target, m, new object[] { value });
+					object argument = value is int && ps[0].ParameterType == typeof(float) ? (float)(int)value : value;
+					if (!Accepts(ps[0].ParameterType, argument)) continue;
+					Run(target, m, new object[] { argument });
 					return true;
 				}
 			}
