@@ -25,9 +25,4 @@ namespace UnityEngine
 	public sealed class SerializeField : Attribute
 	{
 	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute
-	{
-	}
 }

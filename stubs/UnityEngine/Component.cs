@@ -63,8 +63,6 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 		public void CancelInvoke() { Engine.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-		public bool IsInvoking() { return Engine.HasInvoke(this, null); }
-		public bool IsInvoking(string methodName) { return Engine.HasInvoke(this, methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -76,13 +74,6 @@ namespace UnityEngine
 			}
 			return Coroutine.Start(this, routine);
 		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null) routine.done = true;
-		}
-
-		public void StopAllCoroutines() { Coroutine.StopAll(this); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

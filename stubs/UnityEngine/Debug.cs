@@ -6,7 +6,6 @@ namespace UnityEngine
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
 		public static void Log(object message) { System.Console.Error.WriteLine(Text(message)); }
-		public static void LogWarning(object message) { System.Console.Error.WriteLine("Warning: " + Text(message)); }
 		public static void LogError(object message) { System.Console.Error.WriteLine("Error: " + Text(message)); }
 	}
 }

@@ -90,7 +90,6 @@ namespace UnityEngine
 			Application.loadedLevel = -1;
 			Application.loadedLevelName = "";
 			Application.lastOpenedURL = null;
-			AudioSource.playedClipCount = 0;
 			PlayerPrefs.Unload();
 			Resources.ClearCache();
 		}
@@ -287,11 +286,6 @@ namespace UnityEngine
 		internal static void CancelInvokes(MonoBehaviour target, string name)
 		{
 			invokes.RemoveAll(i => (object)i.target == target && (name == null || i.name == name));
-		}
-
-		internal static bool HasInvoke(MonoBehaviour target, string name)
-		{
-			return invokes.Exists(i => (object)i.target == target && (name == null || i.name == name));
 		}
 
 		static void RunInvokes()

@@ -16,7 +16,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -24,9 +23,7 @@ namespace UnityEngine
 	{
 		static readonly HashSet<int> held = new HashSet<int>();
 		static readonly HashSet<int> pressedSinceStep = new HashSet<int>();
-		static readonly HashSet<int> releasedSinceStep = new HashSet<int>();
 		static readonly HashSet<int> pressedThisFrame = new HashSet<int>();
-		static readonly HashSet<int> releasedThisFrame = new HashSet<int>();
 		static Touch[] currentTouches = new Touch[0];
 
 		// Set by the host: mouse position in screen pixels.
@@ -44,11 +41,7 @@ namespace UnityEngine
 				held.Add(button);
 				pressedSinceStep.Add(button);
 			}
-			else
-			{
-				held.Remove(button);
-				releasedSinceStep.Add(button);
-			}
+			else held.Remove(button);
 		}
 
 		// Host: the touches reported from now on (none to end touching).
@@ -56,7 +49,6 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int button) { return held.Contains(button); }
 		public static bool GetMouseButtonDown(int button) { return pressedThisFrame.Contains(button); }
-		public static bool GetMouseButtonUp(int button) { return releasedThisFrame.Contains(button); }
 
 		public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? scrollWheel : 0f; }
 
@@ -67,15 +59,12 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			pressedThisFrame.UnionWith(pressedSinceStep);
-			releasedThisFrame.UnionWith(releasedSinceStep);
 			pressedSinceStep.Clear();
-			releasedSinceStep.Clear();
 		}
 
 		internal static void EndFrame()
 		{
 			pressedThisFrame.Clear();
-			releasedThisFrame.Clear();
 			scrollWheel = 0f;
 		}
 
@@ -83,7 +72,6 @@ namespace UnityEngine
 		{
 			held.Clear();
 			pressedSinceStep.Clear();
-			releasedSinceStep.Clear();
 			EndFrame();
 			mousePosition = Vector3.zero;
 			currentTouches = new Touch[0];
@@ -94,6 +82,5 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 1024;
 		public static int height { get; set; } = 768;
-		public static float dpi { get; set; } = 132f;
 	}
 }

@@ -47,12 +47,6 @@ namespace UnityEngine
 			Engine.QueueDestroy(obj);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsNull(obj)) return;
-			Engine.DestroyNow(obj, true);
-		}
-
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			if (IsNull(obj)) return;

@@ -29,7 +29,6 @@ namespace UnityEngine
 						foreach (JsonProperty p in group.Value.EnumerateObject())
 						{
 							if (group.Name == "ints") values[p.Name] = p.Value.GetInt32();
-							else if (group.Name == "floats") values[p.Name] = p.Value.GetSingle();
 							else if (group.Name == "strings") values[p.Name] = p.Value.GetString();
 						}
 					}
@@ -54,27 +53,13 @@ namespace UnityEngine
 
 		public static int GetInt(string key) { return Get(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static string GetString(string key) { return Get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
 		public static bool HasKey(string key) { return Store.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			if (Store.Remove(key)) Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Store.Clear();
-			Save();
-		}
 
 		public static void Save()
 		{
@@ -84,7 +69,6 @@ namespace UnityEngine
 			{
 				w.WriteStartObject();
 				WriteGroup(w, "ints", store, typeof(int));
-				WriteGroup(w, "floats", store, typeof(float));
 				WriteGroup(w, "strings", store, typeof(string));
 				w.WriteEndObject();
 			}
@@ -97,7 +81,6 @@ namespace UnityEngine
 			{
 				if (p.Value.GetType() != type) continue;
 				if (p.Value is int) w.WriteNumber(p.Key, (int)p.Value);
-				else if (p.Value is float) w.WriteNumber(p.Key, (float)p.Value);
 				else w.WriteString(p.Key, (string)p.Value);
 			}
 			w.WriteEndObject();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: cameras, renderers, colliders, text meshes, assets and audio; nothing is drawn or played.
+// Stand-in for the Unity engine: cameras, renderers, colliders, text meshes, assets and audio; nothing is drawn or played (a played clip is logged).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -52,17 +52,6 @@ namespace UnityEngine
 		{
 			Vector3 v = WorldToViewportPoint(p);
 			return new Vector3((rect.x + v.x * rect.width) * Screen.width, (rect.y + v.y * rect.height) * Screen.height, v.z);
-		}
-
-		public Vector3 ScreenToViewportPoint(Vector3 s)
-		{
-			float w = rect.width * Screen.width, h = rect.height * Screen.height;
-			return new Vector3(w == 0f ? 0f : (s.x - rect.x * Screen.width) / w, h == 0f ? 0f : (s.y - rect.y * Screen.height) / h, s.z);
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 s)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(s));
 		}
 
 		static float Half(float d, float half) { return half == 0f ? 0.5f : d / (2f * half) + 0.5f; }
@@ -142,7 +131,6 @@ namespace UnityEngine
 		public string text { get; set; } = "";
 		public Font font { get; set; }
 		public Color color { get; set; } = Color.white;
-		public float characterSize { get; set; } = 1f;
 
 		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
 		{
@@ -150,7 +138,6 @@ namespace UnityEngine
 			text = t.text;
 			font = t.font;
 			color = t.color;
-			characterSize = t.characterSize;
 		}
 	}
 
@@ -221,12 +208,10 @@ namespace UnityEngine
 
 	public sealed class AudioSource : Behaviour
 	{
-		// Counts the clips "played", so that callers can be checked.
-		public static int playedClipCount;
-
+		// Logs the clip "played".
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{
-			playedClipCount++;
+			Debug.Log("Sound: " + (clip == null ? "none" : clip.name));
 		}
 	}
 

@@ -36,12 +36,10 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentTransform; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
 
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
-
-		public void SetParent(Transform newParent, bool worldPositionStays)
+		void SetParent(Transform newParent)
 		{
 			if (IsNull(newParent)) newParent = null;
 			if ((object)newParent == (object)parentTransform) return;
@@ -60,17 +58,10 @@ namespace UnityEngine
 			if ((object)parentTransform != null) parentTransform.children.Remove(this);
 			parentTransform = newParent;
 			if ((object)newParent != null) newParent.children.Add(this);
-			if (worldPositionStays)
-			{
-				position = worldPosition;
-				localScale = (object)newParent == null ? worldScale : Div(worldScale, newParent.lossyScale);
-			}
+			position = worldPosition;
+			localScale = (object)newParent == null ? worldScale : Div(worldScale, newParent.lossyScale);
 			if (wasActive != g.activeInHierarchy) Engine.ActiveChanged(g, !wasActive);
 		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
 
 		// Finds a child by name, or by a path of names separated by '/'.
 		public Transform Find(string name)
