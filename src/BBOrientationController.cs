@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Decides the resolution mode and the inline image limits for the screen's orientation.
+/// Decides the resolution mode from the screen's size; the inline image limits are fixed fields.
 /// </summary>
 public class BBOrientationController : MonoBehaviour
 {

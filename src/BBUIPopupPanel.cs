@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The shared modal popup: a text, up to five buttons and a text input shown only when asked for.
+/// The shared popup, not modal: a text, up to five buttons and a text input shown only when asked for.
 /// Pressing a button hides the popup, then runs that button's action, which may show the next
 /// popup.
 /// </summary>
