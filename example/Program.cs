@@ -246,7 +246,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// The visible labels, images and sprites top to bottom (those on one line joined left to right),
+	/// The visible labels (with their renderer, if any, on), images and sprites (with the alpha of
+	/// those seen through) top to bottom (those on one line joined left to right),
 	/// then the objects that take clicks (an enabled collider), numbered where a name repeats.
 	/// </summary>
 	public static string screenText()
@@ -257,9 +258,9 @@ public static class Host
 		BBInlineImage[] images = (BBInlineImage[])UnityEngine.Object.FindObjectsOfType(typeof(BBInlineImage));
 		UISprite[] sprites = (UISprite[])UnityEngine.Object.FindObjectsOfType(typeof(UISprite));
 		BBBigImage[] bigImages = (BBBigImage[])UnityEngine.Object.FindObjectsOfType(typeof(BBBigImage));
-		var items = labels.Where(l => !string.IsNullOrEmpty(l.text) && visible(l)).Select(l => (position: l.transform.position, text: l.text))
+		var items = labels.Where(l => !string.IsNullOrEmpty(l.text) && visible(l) && (l.renderer == null || l.renderer.enabled)).Select(l => (position: l.transform.position, text: l.text))
 			.Concat(images.Where(i => visible(i.imageRenderer)).Select(i => (position: i.transform.position, text: "[image " + i.imageName + " " + i.finalWidth + "x" + i.finalHeight + "]")))
-			.Concat(sprites.Where(s => !string.IsNullOrEmpty(s.spriteName) && visible(s)).Select(s => (position: s.transform.position, text: "[sprite " + s.spriteName + "]")))
+			.Concat(sprites.Where(s => !string.IsNullOrEmpty(s.spriteName) && s.color.a > 0 && visible(s)).Select(s => (position: s.transform.position, text: "[sprite " + s.spriteName + (s.color.a < 1 ? string.Format(CultureInfo.InvariantCulture, " alpha {0:0.00}", s.color.a) : "") + "]")))
 			.Concat(bigImages.Where(b => b.window.activeInHierarchy).Select(b => (position: b.transform.position, text: "[big image " + b.imageRenderer.material.mainTexture?.name + " " + b.imageRenderer.transform.localScale.x + "x" + b.imageRenderer.transform.localScale.y + "]")));
 		foreach (var line in items.GroupBy(i => (int)Math.Round(i.position.y)).OrderByDescending(g => g.Key)) {
 			text.AppendLine(string.Join(" ", line.OrderBy(i => i.position.x).Select(i => i.text)));

@@ -32,7 +32,7 @@ public static partial class Scenes
 		control.AddComponent<BBOrientationController>();
 		control.AddComponent<BBDebugConsole>();
 		control.AddComponent<BBAutoPlayer>();
-		make("BBSceneLoader", 0, 0, control.transform).AddComponent<BBSceneLoader>();
+		addSceneLoader(control.transform);
 		addPopupPanel(control.transform);
 		addAchievementPopup(control.transform);
 		addMenuServices(control);
@@ -46,10 +46,47 @@ public static partial class Scenes
 
 	static void buildMainMenu()
 	{
-		label("Title", "Main menu", 0, 300);
+		label("Title", "Main menu", 0, 300).AddComponent<BBUISpacer>();
+		GameObject glow = make("PlayGlow", 0, 0);
+		glow.AddComponent<UISprite>().spriteName = "glow";
+		glow.AddComponent<BBAlphaPulse>();
 		button("Play", "Play", 0, 0).AddComponent<BBCheckPlayerStateAction>();
 		addAchievementMenuButtons();
 		addMenuControls();
+		addButtonSounds();
+	}
+
+	/// <summary>
+	/// The scene loader with its cover: a black sprite over the screen, clear until a load fades it
+	/// in.
+	/// </summary>
+	static void addSceneLoader(Transform parent)
+	{
+		GameObject loader = make("BBSceneLoader", 0, 0, parent);
+		loader.transform.localScale = new Vector3(Screen.width, Screen.height, 1);
+		UISprite cover = loader.AddComponent<UISprite>();
+		cover.spriteName = "black";
+		cover.color = new Color(0, 0, 0, 0);
+		loader.AddComponent<BBSceneLoader>();
+		loader.AddComponent<BBFader>();
+	}
+
+	/// <summary>
+	/// Each button of the scene (a clickable object at the top of the hierarchy) plays a click
+	/// through its button message.
+	/// </summary>
+	static void addButtonSounds()
+	{
+		AudioClip click = new AudioClip();
+		click.name = "click";
+		foreach (BoxCollider collider in (BoxCollider[])Object.FindObjectsOfType(typeof(BoxCollider))) {
+			if (collider.transform.parent == null) {
+				collider.gameObject.AddComponent<PlaySoundOnEvent>().Clip = click;
+				UIButtonMessage message = collider.gameObject.AddComponent<UIButtonMessage>();
+				message.target = collider.gameObject;
+				message.functionName = "PlaySound";
+			}
+		}
 	}
 
 	static void buildGamePage()
@@ -90,8 +127,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The shared popup, kept across scenes with the scene control: its text, the text input and
-	/// the buttons AutoplayPopupButton_0 to 4.
+	/// The shared popup, kept across scenes with the scene control: its text, the text input with
+	/// its blinking cursor and the buttons AutoplayPopupButton_0 to 4.
 	/// </summary>
 	static void addPopupPanel(Transform parent)
 	{
@@ -102,6 +139,9 @@ public static partial class Scenes
 		panel.inputField = make("PopupInput", 0, -25, panel.window.transform);
 		panel.inputLabel = label("PopupInputLabel", "", 0, 0, panel.inputField.transform).GetComponent<UILabel>();
 		panel.inputText = button("PopupInputText", "", 200, 0, panel.inputField.transform).GetComponent<UILabel>();
+		GameObject cursor = label("PopupCursor", "|", 400, 0, panel.inputField.transform);
+		cursor.AddComponent<Renderer>();
+		cursor.AddComponent<BBBlinkingCursor>();
 		panel.buttons = new GameObject[5];
 		for (int i = 0; i < panel.buttons.Length; i++) {
 			panel.buttons[i] = button("AutoplayPopupButton_" + i, "", -300 + 150 * i, -50, panel.window.transform);

@@ -5,7 +5,7 @@ public static partial class Scenes
 	/// <summary>
 	/// The game page's dice thrower with its six dice (labels showing their faces, hidden until
 	/// thrown, in a row between the popup and the page), and the dice test holder with its run and
-	/// stop buttons.
+	/// stop buttons, shown while the debug panel that clips them is open.
 	/// </summary>
 	static void addDiceThrower()
 	{
@@ -20,5 +20,10 @@ public static partial class Scenes
 		GameObject holder = make("DiceTest", 0, -330);
 		button("RunDiceTest", "Run dice test", -250, 0, holder.transform).AddComponent<BBRunDiceTestAction>();
 		button("StopDiceTest", "Stop dice test", 250, 0, holder.transform).AddComponent<BBStopDiceTestAction>().parentHolder = holder;
+
+		BBShowDebugAction debug = button("ShowDebug", "Debug", -450, -330).AddComponent<BBShowDebugAction>();
+		debug.clippingPanel = holder.AddComponent<UIPanel>();
+		debug.openRange = new Vector4(0, 0, 800, 60);
+		debug.objectsToActivate = new GameObject[] { holder.transform.Find("RunDiceTest").gameObject, holder.transform.Find("StopDiceTest").gameObject };
 	}
 }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Fades the screen out for fadeTime, then loads the scene by number (once, when asked to) or by
-/// name.
+/// Fades its cover (a widget with a BBFader on this object) in over fadeTime, then loads the scene
+/// by number (once, when asked to) or by name and fades the cover out again.
 /// </summary>
 public class BBSceneLoader : MonoBehaviour
 {
@@ -14,6 +14,9 @@ public class BBSceneLoader : MonoBehaviour
 	public void fadeAndloadScene(string sceneName)
 	{
 		sceneToLoad = sceneName;
+		BBFader cover = GetComponent<BBFader>();
+		cover.fadeTime = fadeTime;
+		cover.startFadeIn(true);
 		Invoke("loadScene", fadeTime);
 	}
 
@@ -22,8 +25,9 @@ public class BBSceneLoader : MonoBehaviour
 		if (loadNumberedScene) {
 			loadNumberedScene = false;
 			Application.LoadLevel(sceneNumber);
-			return;
+		} else {
+			Application.LoadLevel(sceneToLoad);
 		}
-		Application.LoadLevel(sceneToLoad);
+		GetComponent<BBFader>().startFadeIn(false);
 	}
 }

@@ -292,6 +292,7 @@ public class DiceTests
 	public void TheDiceTestKeepsThrowingUntilStopped()
 	{
 		openSection(1);
+		Host.execute("ShowDebug OnClick");
 		Host.execute("RunDiceTest OnClick");
 		Assert.Equal(6, diceShown().Length);
 		Host.execute("wait 3");

@@ -65,13 +65,14 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ScenesLoadAfterTheFadeOrAtOnceWithoutTheLoader()
+	public void ScenesLoadAfterTheCoverFadesInOrAtOnceWithoutTheLoader()
 	{
 		TestWorld.startGame();
 		BBSceneLoadController loader = UnityEngine.Object.FindObjectOfType(typeof(BBSceneLoadController)) as BBSceneLoadController;
 		loader.loadLevelInBackground("achievements");
 		Engine.Run(0.4f);
 		Assert.Equal("mainMenu", Application.loadedLevelName);
+		Assert.InRange(GameObject.Find("BBSceneLoader").GetComponent<UISprite>().color.a, 0.75f, 1f);
 		Engine.Run(0.2f);
 		Assert.Equal("achievements", Application.loadedLevelName);
 

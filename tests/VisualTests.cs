@@ -15,32 +15,25 @@ public class VisualTests
 	}
 
 	[Fact]
-	public void DebugPanelOpensAndClosesAndIgnoresClicksWhileAnimating()
+	public void DebugPanelShowsTheDiceTestButtonsAndIgnoresClicksWhileAnimating()
 	{
-		TestWorld.reset();
-		Vector4 closed = new Vector4(0, 0, 100, 10);
-		Vector4 open = new Vector4(0, 0, 100, 500);
-		UIPanel panel = new GameObject("DebugPanel").AddComponent<UIPanel>();
-		panel.clipRange = closed;
-		GameObject console = new GameObject("Console");
-		GameObject button = new GameObject("ShowDebug");
-		BBShowDebugAction action = button.AddComponent<BBShowDebugAction>();
-		action.clippingPanel = panel;
-		action.openRange = open;
-		action.objectsToActivate = new GameObject[] { console };
-		Engine.Step();
-		Assert.False(console.activeSelf);
+		TestWorld.startGame();
+		Host.execute("Play OnClick");
+		Assert.Null(Host.find("RunDiceTest"));
+		GameObject button = Host.find("ShowDebug");
+		UIPanel panel = Host.find("DiceTest").GetComponent<UIPanel>();
+		Vector4 closed = panel.clipRange;
 
 		button.SendMessage("OnClick");
-		Assert.True(console.activeSelf);
+		Assert.NotNull(Host.find("RunDiceTest"));
 		clickWhileAnimating(button);
-		Assert.Equal(open, panel.clipRange);
-		Assert.True(console.activeSelf);
+		Assert.Equal(button.GetComponent<BBShowDebugAction>().openRange, panel.clipRange);
+		Assert.NotNull(Host.find("StopDiceTest"));
 
 		button.SendMessage("OnClick");
-		Assert.False(console.activeSelf);
+		Assert.Null(Host.find("StopDiceTest"));
 		clickWhileAnimating(button);
 		Assert.Equal(closed, panel.clipRange);
-		Assert.False(console.activeSelf);
+		Assert.Null(Host.find("RunDiceTest"));
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the NGUI UI library: the slider, the input camera's last touch and NGUITools.AddChild.
+// Stand-in for the NGUI UI library: the slider, the button message, the input camera's last touch and NGUITools.AddChild.
 using UnityEngine;
 
 public class UISlider : MonoBehaviour
@@ -27,6 +27,15 @@ public class UISlider : MonoBehaviour
 		GameObject receiver = eventReceiver != null ? eventReceiver : gameObject;
 		if (!string.IsNullOrEmpty(functionName)) receiver.SendMessage(functionName, v, SendMessageOptions.DontRequireReceiver);
 	}
+}
+
+public class UIButtonMessage : MonoBehaviour
+{
+	// On a click, calls functionName(the clicked object) on the target.
+	public GameObject target;
+	public string functionName;
+
+	void OnClick() { target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); }
 }
 
 public class UICamera : MonoBehaviour
