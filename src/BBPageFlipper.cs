@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Shows one page of the master layout at a time; the BBFlipForward and BBFlipBackward
-/// notifications turn the pages, and BBTogglePageButtons shows or hides the page's buttons.
+/// notifications turn the pages, BBTogglePageButtons shows or hides the page's buttons and
+/// BBHidePageButtons hides them.
 /// </summary>
 public class BBPageFlipper : MonoBehaviour
 {
@@ -15,6 +16,12 @@ public class BBPageFlipper : MonoBehaviour
 		BBNotificationServer.instance.addObserver(gameObject, "BBFlipForward");
 		BBNotificationServer.instance.addObserver(gameObject, "BBFlipBackward");
 		BBNotificationServer.instance.addObserver(gameObject, "BBTogglePageButtons");
+		BBNotificationServer.instance.addObserver(gameObject, "BBHidePageButtons");
+	}
+
+	public void BBHidePageButtons()
+	{
+		pageButtons.SetActive(false);
 	}
 
 	public void BBTogglePageButtons()

@@ -81,6 +81,18 @@ public class DiceTests
 	}
 
 	[Fact]
+	public void ARollPopupHidesThePageButtonsUntilACentreTap()
+	{
+		openSection(20);
+		Host.execute("Autoplay_activeLink OnClick");
+		Assert.NotNull(Host.find("PopupText"));
+		Assert.Null(Host.find("MainMenu"));
+		Host.execute("AutoplayPopupButton_0 OnClick");
+		Host.execute("SwipeNavigation tapCenter");
+		Assert.NotNull(Host.find("MainMenu"));
+	}
+
+	[Fact]
 	public void QuickDiceGiveTheSameRollAtOnce()
 	{
 		BBCharacter character = openSection(20);
