@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Throws up to six dice and, once they settle, sends delegateMessage to rollDelegate with an
-/// ArrayList of the face values in die order. The dice keep the colours they are given.
+/// ArrayList of the face values in die order, after reporting them to the achievements. The dice
+/// keep the colours they are given.
 /// </summary>
 public class BBDiceThrower : MonoBehaviour
 {
@@ -36,6 +37,7 @@ public class BBDiceThrower : MonoBehaviour
 			dice[i].settle();
 			values.Add(dice[i].value);
 		}
+		BBAchievementController.instance.diceDidRollWithResults(values);
 		rollDelegate.SendMessage(delegateMessage, values, SendMessageOptions.DontRequireReceiver);
 	}
 

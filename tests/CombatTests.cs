@@ -69,6 +69,17 @@ public class CombatTests
 		assertOnlyOpenLink("If you win, turn to 41");
 	}
 
+	[Fact]
+	public void AFightThrowWithThreeSixesEarnsTheLuckyRoller()
+	{
+		DiceTests.openSection(40, false);
+		Host.execute("Autoplay_activeLink OnClick");
+		UnityEngine.Random.seed = 79;
+		press(0);
+		Assert.Equal("[6]", text("EnemyDie1"));
+		Assert.True(BBAchievementController.instance.hasGainedAchievement("achLuckyRoller"));
+	}
+
 	[Theory]
 	[InlineData(0, "Lucky!", "The Goblin falls. The Orc attacks!")]
 	[InlineData(-1, "Unlucky!", "Only a graze: the enemy regains 1 Stamina.")]
