@@ -64,7 +64,7 @@ public static partial class Scenes
 		label("GalleryCoverLabel", "Alternative cover", 0, -120, cover.transform);
 		BBGalleryCoverButton coverButton = cover.AddComponent<BBGalleryCoverButton>();
 		coverButton.achievementID = "achLuckyRoller";
-		coverButton.thumbImageName = "cover_thumb";
+		coverButton.thumbImageName = "GAML/sampleImages/cover";
 		coverButton.forceBigTexture = Resources.Load("GAML/sampleImages/cover") as Texture;
 		coverButton.mySprite = prefab("GalleryCoverImage", cover.transform).AddComponent<UISprite>();
 

@@ -136,4 +136,16 @@ public class AchievementsTests
 		Host.execute("bigImage OnClick");
 		Assert.False(bigImage.window.activeSelf);
 	}
+
+	[Fact]
+	public void TheGainedCoverKeepsItsScaleWhenTheGalleryOpensTwice()
+	{
+		TestWorld.startGame();
+		BBAchievementController.instance.gainAchievementWithID("achLuckyRoller", false);
+		for (int i = 0; i < 2; i++) {
+			Host.execute("Gallery OnClick");
+			Assert.Equal(640 * 0.55, Host.find("GalleryCoverImage").transform.localScale.x, 3);
+			Host.execute("MainMenu OnClick");
+		}
+	}
 }
