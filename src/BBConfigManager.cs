@@ -248,6 +248,10 @@ public class BBConfigManager : MonoBehaviour
 		{
 			needsUpdate= true;
 		}
+		foreach(string key in bookConfig.Keys)
+		{
+			tempConfig.Remove(key);
+		}
 		bookConfig.Clear();
 		if(needsUpdate == true && BBNotificationServer.instance != null)
 		{

@@ -42,6 +42,16 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void TextsTheEnglishBookSetsAreGoneAfterTheSwitchToFrench()
+	{
+		TestWorld.startGame();
+		BBConfigManager.instance.addBookConfigEntry("bookmarks empty", "English only");
+		Host.execute("Francais OnClick");
+		Host.execute("Play OnClick");
+		Assert.Equal("You have no bookmarks to place.", TestWorld.text("BookmarkNote"));
+	}
+
+	[Fact]
 	public void CreditsShowSectionZeroWithoutChangingTheCharacter()
 	{
 		TestWorld.startGame();
