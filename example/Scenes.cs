@@ -74,6 +74,13 @@ public static partial class Scenes
 		link.AddComponent<BBStoryLinkAction>();
 		layout.linkPrefab = link;
 
+		GameObject linkImage = prefab("linkImage");
+		linkImage.AddComponent<UIImageButton>().target = make("linkImageSprite", 0, 0, linkImage.transform).AddComponent<UISprite>();
+		linkImage.AddComponent<BoxCollider>();
+		linkImage.AddComponent<BBLayoutImage>();
+		linkImage.AddComponent<BBStoryLinkAction>();
+		layout.linkImagePrefab = linkImage;
+
 		GameObject image = prefab("image");
 		BBInlineImage inlineImage = image.AddComponent<BBInlineImage>();
 		image.AddComponent<BoxCollider>();

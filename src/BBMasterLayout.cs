@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Lays the current section out into pages: words fill lines of BBLinePool.instance.lineHeight,
 /// lines fill pages of pageHeight. Each link becomes one BBStoryLinkAction object holding its
-/// words, named "Autoplay_activeLink" while it is active.
+/// words or its image, named "Autoplay_activeLink" while it is active.
 /// </summary>
 public class BBMasterLayout : MonoBehaviour
 {
@@ -15,6 +15,7 @@ public class BBMasterLayout : MonoBehaviour
 
 	public GameObject wordPrefab;
 	public GameObject linkPrefab;
+	public GameObject linkImagePrefab;
 	public GameObject imagePrefab;
 	public float pageWidth = 600;
 	public float pageHeight = 600;
@@ -114,9 +115,20 @@ public class BBMasterLayout : MonoBehaviour
 		return itemObject.GetComponent<BBLayoutItem>();
 	}
 
+	/// <summary>
+	/// A link whose pickup gameID has a linkImage_ config entry is an image button, the others
+	/// are their words.
+	/// </summary>
 	private void placeLink(BBStoryLink link)
 	{
-		BBLayoutItem item = newItem(linkPrefab, string.Join(" ", (string[])link.linkWords.ToArray(typeof(string))));
+		string linkImage = BBConfigManager.instance.stringForKey("linkImage_" + link.pickupGameID);
+		BBLayoutItem item;
+		if (linkImage != null) {
+			item = (Instantiate(linkImagePrefab) as GameObject).GetComponent<BBLayoutImage>();
+			(item as BBLayoutImage).adjustSprite(linkImage + "_off", linkImage + "_on");
+		} else {
+			item = newItem(linkPrefab, string.Join(" ", (string[])link.linkWords.ToArray(typeof(string))));
+		}
 		BBStoryLinkAction action = item.GetComponent<BBStoryLinkAction>();
 		action.storyLink = link;
 		action.linkDelegate = this;

@@ -40,6 +40,22 @@ public class ImageTests
 	}
 
 	[Fact]
+	public void ALinkWithALinkImageIsAnImageButtonRaisedByItsHeightThatFollowsTheLink()
+	{
+		openWatchtower();
+		GameObject button = Host.find("Autoplay_activeLink");
+		Assert.Equal("GAML/sampleImages/spyglass_off", button.GetComponent<UIImageButton>().target.spriteName);
+		Assert.Equal("GAML/sampleImages/spyglass_on", button.GetComponent<UIImageButton>().pressedSprite);
+		Assert.Equal(128f, button.GetComponent<BBLayoutImage>().wordWidth());
+		float raised = button.transform.localPosition.y - Host.find("Autoplay_activeLink#2").transform.localPosition.y;
+		Assert.Equal(36 + (128 - 36) / 1.2 + 128 * 0.15, raised, 3);
+
+		Host.execute("Autoplay_activeLink OnClick");
+		Assert.Equal(1, BBGameController.instance.section.sectionID);
+		Assert.True(TestWorld.character().carryingItem("Spyglass"));
+	}
+
+	[Fact]
 	public void SizingKeepsSmallImagesAndScalesByTheLongerSideThenTheScreen()
 	{
 		BBInlineImage image = openWatchtower();
