@@ -95,7 +95,7 @@ public static partial class Scenes
 		layoutObject.tag = "masterLayout";
 		layoutObject.AddComponent<BBLinePool>();
 		BBMasterLayout layout = layoutObject.AddComponent<BBMasterLayout>();
-		BBPageFlipper flipper = layoutObject.AddComponent<BBPageFlipper>();
+		BBPageFlipper flipper = make("PageFlipper", 0, 0).AddComponent<BBPageFlipper>();
 		flipper.masterLayout = layout;
 		layout.pageFlipper = flipper;
 
@@ -110,6 +110,13 @@ public static partial class Scenes
 		link.AddComponent<BoxCollider>();
 		link.AddComponent<BBStoryLinkAction>();
 		layout.linkPrefab = link;
+
+		GameObject linkImage = prefab("linkImage");
+		linkImage.AddComponent<UIImageButton>().target = make("linkImageSprite", 0, 0, linkImage.transform).AddComponent<UISprite>();
+		linkImage.AddComponent<BoxCollider>();
+		linkImage.AddComponent<BBLayoutImage>();
+		linkImage.AddComponent<BBStoryLinkAction>();
+		layout.linkImagePrefab = linkImage;
 
 		GameObject image = prefab("image");
 		BBInlineImage inlineImage = image.AddComponent<BBInlineImage>();

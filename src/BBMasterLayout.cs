@@ -5,8 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Lays the current section out into pages: words, in the font controller's regular font and
 /// current size, fill lines of BBLinePool.instance.lineHeight, lines fill pages of pageHeight.
-/// Each link becomes one BBStoryLinkAction object holding its words, named "Autoplay_activeLink"
-/// while it is active.
+/// Each link becomes one BBStoryLinkAction object holding its words or its image, named
+/// "Autoplay_activeLink" while it is active.
 /// </summary>
 public class BBMasterLayout : MonoBehaviour
 {
@@ -16,6 +16,7 @@ public class BBMasterLayout : MonoBehaviour
 
 	public GameObject wordPrefab;
 	public GameObject linkPrefab;
+	public GameObject linkImagePrefab;
 	public GameObject imagePrefab;
 	public float pageWidth = 600;
 	public float pageHeight = 600;
@@ -119,9 +120,20 @@ public class BBMasterLayout : MonoBehaviour
 		return item;
 	}
 
+	/// <summary>
+	/// A link whose pickup gameID has a linkImage_ config entry is an image button, the others
+	/// are their words.
+	/// </summary>
 	private void placeLink(BBStoryLink link)
 	{
-		BBLayoutItem item = newItem(linkPrefab, string.Join(" ", (string[])link.linkWords.ToArray(typeof(string))));
+		string linkImage = BBConfigManager.instance.stringForKey("linkImage_" + link.pickupGameID);
+		BBLayoutItem item;
+		if (linkImage != null) {
+			item = (Instantiate(linkImagePrefab) as GameObject).GetComponent<BBLayoutImage>();
+			(item as BBLayoutImage).adjustSprite(linkImage + "_off", linkImage + "_on");
+		} else {
+			item = newItem(linkPrefab, string.Join(" ", (string[])link.linkWords.ToArray(typeof(string))));
+		}
 		BBStoryLinkAction action = item.GetComponent<BBStoryLinkAction>();
 		action.storyLink = link;
 		action.linkDelegate = this;

@@ -5,7 +5,7 @@ public class GestureTests
 {
 	static int page()
 	{
-		return GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBPageFlipper>().pageIndex;
+		return TestWorld.layout().pageFlipper.pageIndex;
 	}
 
 	static void drag(int x, int y, int toX, int toY)
