@@ -13,7 +13,8 @@ public static partial class Scenes
 	public static string cloudServerURL;
 
 	/// <summary>
-	/// Scene control parts: the font sets and text size and the listener that the device messages on resume.
+	/// Scene control parts: the font sets and text size and the listener that the device messages
+	/// on resume.
 	/// </summary>
 	static void addMenuServices(GameObject control)
 	{

@@ -4,8 +4,9 @@ public static partial class Scenes
 {
 	/// <summary>
 	/// GamePage: the place-bookmark and restart buttons, the settings window holding the bookmark
-	/// list with its item prefab and note, the "SimpleFader" used when a bookmark is resumed, and the inventory creator with its
-	/// landscape and portrait prefabs (shown on the BBShowInventory notification).
+	/// list with its item prefab and note, the "SimpleFader" used when a bookmark is resumed, and
+	/// the inventory creator with its landscape and portrait prefabs (shown on the BBShowInventory
+	/// notification).
 	/// </summary>
 	static void addBookmarksAndInventory()
 	{

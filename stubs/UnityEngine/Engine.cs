@@ -187,16 +187,16 @@ namespace UnityEngine
 			{
 				Object[] batch = destroyQueue.ToArray();
 				destroyQueue.Clear();
-				foreach (Object o in batch) DestroyNow(o, true);
+				foreach (Object o in batch) DestroyNow(o);
 			}
 		}
 
-		internal static void DestroyNow(Object obj, bool messages)
+		internal static void DestroyNow(Object obj)
 		{
 			if (obj.destroyed) return;
 			GameObject go = obj as GameObject;
 			Component comp = obj as Component;
-			if ((object)go != null) DestroyGameObject(go, messages);
+			if ((object)go != null) DestroyGameObject(go);
 			else if ((object)comp != null)
 			{
 				if (comp is Transform)
@@ -205,7 +205,7 @@ namespace UnityEngine
 					return;
 				}
 				MonoBehaviour mb = comp as MonoBehaviour;
-				if ((object)mb != null && messages)
+				if ((object)mb != null)
 				{
 					Deactivate(mb);
 					if (mb.awoken) Messages.Call(mb, "OnDestroy");
@@ -217,26 +217,23 @@ namespace UnityEngine
 			else obj.destroyed = true;
 		}
 
-		static void DestroyGameObject(GameObject go, bool messages)
+		static void DestroyGameObject(GameObject go)
 		{
 			List<GameObject> all = go.Subtree();
-			if (messages)
+			foreach (GameObject g in all)
 			{
-				foreach (GameObject g in all)
+				foreach (Component c in g.components.ToArray())
 				{
-					foreach (Component c in g.components.ToArray())
-					{
-						MonoBehaviour mb = c as MonoBehaviour;
-						if ((object)mb != null && !mb.destroyed) Deactivate(mb);
-					}
+					MonoBehaviour mb = c as MonoBehaviour;
+					if ((object)mb != null && !mb.destroyed) Deactivate(mb);
 				}
-				foreach (GameObject g in all)
+			}
+			foreach (GameObject g in all)
+			{
+				foreach (Component c in g.components.ToArray())
 				{
-					foreach (Component c in g.components.ToArray())
-					{
-						MonoBehaviour mb = c as MonoBehaviour;
-						if ((object)mb != null && !mb.destroyed && mb.awoken) Messages.Call(mb, "OnDestroy");
-					}
+					MonoBehaviour mb = c as MonoBehaviour;
+					if ((object)mb != null && !mb.destroyed && mb.awoken) Messages.Call(mb, "OnDestroy");
 				}
 			}
 			Transform p = go.transform.parentTransform;
@@ -331,7 +328,7 @@ namespace UnityEngine
 			pendingLevel = -1;
 			foreach (GameObject g in gameObjects.ToArray())
 			{
-				if (!g.destroyed && (object)g.transform.parentTransform == null && !g.keepOnLoad) DestroyNow(g, true);
+				if (!g.destroyed && (object)g.transform.parentTransform == null && !g.keepOnLoad) DestroyNow(g);
 			}
 			Application.loadedLevel = level;
 			Application.loadedLevelName = sceneNames[level];
