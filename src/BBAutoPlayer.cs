@@ -218,7 +218,7 @@ public class BBAutoPlayer : MonoBehaviour {
 				// The first scene-load button found is what leaves this scene.
 				loadActions[0].SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			
-				yield return new WaitForSeconds(0.2f);
+				yield return new WaitForSeconds(1.2f);
 				continue;
 			}
 			
@@ -243,7 +243,7 @@ public class BBAutoPlayer : MonoBehaviour {
 				BBSimpleSceneLoadAction[] loadActions = FindObjectsOfType( typeof(BBSimpleSceneLoadAction) ) as BBSimpleSceneLoadAction[];
 				loadActions[0].SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			
-				yield return new WaitForSeconds(0.2f);
+				yield return new WaitForSeconds(1.2f);
 				continue;
 			}
 			
@@ -273,7 +273,7 @@ public class BBAutoPlayer : MonoBehaviour {
 		if (Application.loadedLevel == 1) {
 			
 			// choose a random story button (weight "my warped border teeth" heavier)
-			int coin = Random.Range(0, 5);
+			int coin = Random.Range(0, 6);
 			if (coin < 5) {
 				BBCheckPlayerStateAction[] buttonArray = FindObjectsOfType( typeof(BBCheckPlayerStateAction) ) as BBCheckPlayerStateAction[];
 				if (buttonArray.Length > 0) {

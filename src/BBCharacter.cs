@@ -69,6 +69,7 @@ public class BBCharacter {
 		c.superStashTypes.AddRange(this.superStashTypes);
 		c.tempTypes.AddRange(this.tempTypes);
 		c.currentSectionID = this.currentSectionID;
+		c.mapPosition = this.mapPosition;
 		c.pickupIndex= this.pickupIndex;
 		foreach (string key in this.inventory.Keys) {
 			BBInventoryItem item = (this.inventory[key] as BBInventoryItem).deepCopy();
@@ -597,13 +598,13 @@ public class BBCharacter {
 					inventoryItem.quantity = 0;
 				}
 				if (BBConfigManager.instance.boolForKey("GAStyleInventory")) {
-					if (inventoryItem.quantity==0 && item.type=="attackStat") {
+					if (inventoryItem.quantity==0 && inventoryItem.type=="attackStat") {
 						inventoryItem.quantity = 1;
 					}
-					if (inventoryItem.quantity==0 && item.type=="rangedAttackStat") {
+					if (inventoryItem.quantity==0 && inventoryItem.type=="rangedAttackStat") {
 						inventoryItem.quantity = 1;
 					}
-					if (inventoryItem.quantity==0 && item.type=="defendStat") {
+					if (inventoryItem.quantity==0 && inventoryItem.type=="defendStat") {
 						inventoryItem.quantity = 1;
 					}
 				}
@@ -771,7 +772,7 @@ public class BBCharacter {
 			if (item==null) {
 				continue;
 			}
-			if (item.type=="lifeStat") {
+			if (item.type=="lifeStat" && itemType=="lifeStat") {
 				return item;
 			}
 			if (item.type==itemType) {

@@ -157,8 +157,6 @@ public class BBDropController : MonoBehaviour {
         BBUIPopupPanel.sharedPopupPanel.setButtonAction(0, "finalTap", this.gameObject);
         BBUIPopupPanel.sharedPopupPanel.showPopup();
 		
-		finalTap();
-		
 	}
 
 	public void finalTap() {

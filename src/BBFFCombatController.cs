@@ -319,8 +319,8 @@ public class BBFFCombatController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// With "combat continues from previous" on, stamina comes from the stored item; a quantity of
-	/// 0 means the enemy starts at 0 stamina.
+	/// With "combat continues from previous" on, stamina comes from the stored item when the enemy
+	/// was fought before; otherwise it is the enemy's life value.
 	/// </summary>
 	public void setEnemy(int enemyIndex) {
 	
@@ -338,7 +338,9 @@ public class BBFFCombatController : MonoBehaviour {
 		if (BBConfigManager.instance.boolForKey("combat continues from previous")) {
 			//use the previousvalue instead - if it does not exist, just use the default enemyStamina
 			string previousStaminaID = "BBPreviousCombatStamina_" + enemyID;
-			enemyStamina = character.inventoryItemQuantity(previousStaminaID);
+			if (character.inventoryItem(previousStaminaID) != null) {
+				enemyStamina = character.inventoryItemQuantity(previousStaminaID);
+			}
 		}
 		
 		enemySkill = BBSystemHelper.intFromHashObject(enemyRecord["attackValue"]);
@@ -1133,10 +1135,8 @@ public class BBFFCombatController : MonoBehaviour {
 			return;
 		}
 		
-		// The clumsy branch counts a round here because it skips showContinuePopup.
+		// The clumsy attack that follows counts its round in showContinuePopup.
 		if (playerClumsy) {
-			roundCount++;
-			
 			BBUIPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey("clumsy take damage").Replace("<insert>",enemyRecord["name"] as string));
 			
 			addClumsyButton();
@@ -1573,6 +1573,7 @@ public class BBFFCombatController : MonoBehaviour {
 		if (enemyStamina > 0) {
 			//make a storage item
 			string combatID = "BBPreviousCombatStamina_" + enemyID;
+			BBGameController.instance.character.inventory.Remove(combatID);
 			BBInventoryItem combatItem = new BBInventoryItem(combatID,"hidden",combatID,enemyStamina,0);
 			BBGameController.instance.character.pickupItem(combatItem);
 		}

@@ -107,7 +107,7 @@ public class BBHouseTortureRiddleLink : BBPopupLink
 				hintStr = riddleQuestion + "\n" + hintContent;
 			} 
 			if( (guessCount+1) >= hint2GuessCount) {
-				hintContent = hintContent.Replace("<insert>",this.hint2);
+				hintContent = BBConfigManager.instance.stringForKey("riddle hint").Replace("<insert>",this.hint2);
 				hintStr = riddleQuestion + "\n" + hintContent;
 			} 
 		}

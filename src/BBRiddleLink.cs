@@ -87,9 +87,9 @@ public class BBRiddleLink : BBPopupLink
 			} 
 		}
 		
-		// maxGuesses of 0 or less allows unlimited guesses. With maxGuesses 2 the third wrong
-		// guess fails, since the count is already raised.
-		if(maxGuesses > 0 && guessCount > maxGuesses) {
+		// maxGuesses of 0 or less allows unlimited guesses. With maxGuesses 2 the second wrong
+		// guess fails.
+		if(maxGuesses > 0 && guessCount >= maxGuesses) {
 			BBAnimationHelper.playAfterDelay( 0.5f, () => {
 				this.showFail();
 			});
@@ -147,9 +147,8 @@ public class BBRiddleLink : BBPopupLink
 	private void showGuess() {
 		string hintStr = riddleQuestion;
 		string hintContent = BBConfigManager.instance.stringForKey("riddle hint");
-		// Hints apply only when hintGuessCount is positive. hint2 is checked too, but its Replace
-		// finds no "<insert>" once the first hint has filled it, so hint2 shows only if
-		// hintGuessCount has not been reached.
+		// Hints apply only when hintGuessCount is positive. Once its count is reached, hint2 takes
+		// the place of the first hint.
 		if(hintGuessCount > 0 ) {
 			// guessCount+1 is the number of the guess about to be made. A HintGuess# of 2 shows
 			// the hint before the second guess.
@@ -158,7 +157,7 @@ public class BBRiddleLink : BBPopupLink
 				hintStr = riddleQuestion + "\n" + hintContent;
 			} 
 			if( (guessCount+1) >= hint2GuessCount) {
-				hintContent = hintContent.Replace("<insert>",this.hint2);
+				hintContent = BBConfigManager.instance.stringForKey("riddle hint").Replace("<insert>",this.hint2);
 				hintStr = riddleQuestion + "\n" + hintContent;
 			} 
 		}

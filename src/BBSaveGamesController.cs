@@ -158,7 +158,7 @@ public class BBSaveGamesController
 			return savedCharacter;
 		}
 		
-		return brandNewCharacter();
+		return null;
 		
     }
 	
@@ -300,7 +300,8 @@ public class BBSavedGame {
         
         string content = BBSystemHelper.stringWithContentsOfFile( filepath() );
         
-        // A missing or empty file gives null, which callers turn into a brand new character.
+        // A missing or empty file gives null: the autosave, or a brand new character when there is
+        // none, is taken instead.
         if( content == null ){
             return null;
         }

@@ -178,8 +178,8 @@ public class BBStoryLink
 				string gameID = recordItem["gameID"] as string;
 				string qtyComparisonStr = recordItem["qty"] as string;
 				// A qty such as ">gold" compares against another item's quantity. The Length>2
-				// check means a one-letter ID falls through to the numeric path.
-				if(qtyComparisonStr != null && qtyComparisonStr.Length > 2) {
+				// check means a one-letter ID falls through to the numeric path, as does a number.
+				if(qtyComparisonStr != null && qtyComparisonStr.Length > 2 && !char.IsDigit(qtyComparisonStr[0])) {
 					string comparator = qtyComparisonStr.Substring(0, 1);
 					if( comparator == "<" || comparator == ">" || comparator == "=" ) {
 						if(this.checkComparison(gameID, comparator, qtyComparisonStr.Substring(1), character)) {

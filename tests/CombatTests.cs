@@ -130,6 +130,25 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void WithCombatContinuingAnEnemyFirstMetHasItsLifeAndTheLastEscapeIsKept()
+	{
+		BBCharacter character = DiceTests.openSection(43);
+		character.inventoryItem("Skill").resetQuantity(30);
+		BBConfigManager.instance.configuration["combat continues from previous"] = "YES";
+		for (int fight = 0; fight < 2; fight++) {
+			Host.execute("Autoplay_activeLink OnClick");
+			Assert.Equal(fight == 0 ? "14" : "10", text("EnemyStamina"));
+			press(1);
+			press(0);
+			press(1);
+			press(0);
+			character.inventoryItem("Fight43").resetQuantity(0);
+			TestWorld.layout().rollDidComplete();
+		}
+		Assert.Equal(6, character.inventoryItemQuantity("BBPreviousCombatStamina_Troll"));
+	}
+
+	[Fact]
 	public void ALostFightRecordsLoseAndItsLinkKills()
 	{
 		BBCharacter character = DiceTests.openSection(43);
@@ -182,6 +201,8 @@ public class CombatTests
 		Assert.Equal(before.Count - 1, droppable(character).Count);
 		Assert.Equal("You lose your " + dropped[0].name + ".", text("PopupText"));
 		Assert.True(character.carryingItem("Drop41DROP"));
+		Assert.Equal("Turn to 42", text("blockedLink"));
+		press(0);
 		assertOnlyOpenLink("Turn to 42");
 	}
 

@@ -201,7 +201,7 @@ public class DiceTests
 	}
 
 	[Fact]
-	public void ARiddleGivesItsHintThenFailsAfterItsMaximumGuesses()
+	public void ARiddleGivesItsHintsThenFailsAfterItsMaximumGuesses()
 	{
 		BBCharacter character = openSection(28);
 		Host.execute("Autoplay_activeLink OnClick");
@@ -211,14 +211,21 @@ public class DiceTests
 		Assert.Equal("That is not the answer.", text("PopupText"));
 		Host.execute("AutoplayPopupButton_0 OnClick");
 		Assert.EndsWith("\nHint: Shout in a cave.", text("PopupText"));
-		Host.execute("AutoplayPopupButton_0 OnClick");
-		Assert.Equal("That is not the answer.", text("PopupText"));
-		Host.execute("AutoplayPopupButton_0 OnClick");
 		guess("candle");
 		Assert.Equal("Wrong again, and you have no more guesses.", text("PopupText"));
 		Host.execute("AutoplayPopupButton_0 OnClick");
+		Assert.Equal(2, character.inventoryItemQuantity("Riddle28FAIL"));
 
-		Assert.Equal(3, character.inventoryItemQuantity("Riddle28FAIL"));
+		character.inventoryItem("Riddle28").resetQuantity(0);
+		BBRiddleLink riddle = (BBRiddleLink)BBGameController.instance.section.links[0];
+		riddle.hint2 = "It answers back.";
+		riddle.hint2GuessCount = 3;
+		riddle.maxGuesses = 3;
+		layout().rollDidComplete();
+		Host.execute("Autoplay_activeLink OnClick");
+		Assert.EndsWith("\nHint: It answers back.", text("PopupText"));
+		guess("candle");
+		Host.execute("AutoplayPopupButton_0 OnClick");
 		Assert.Equal("Answer the riddle", text("blockedLink"));
 		Assert.Equal("If you failed, turn to 29", text("Autoplay_activeLink"));
 	}

@@ -44,6 +44,7 @@ public class ModelTests
 		Assert.Equal(7, loaded.inventoryItem("Skill").preBonusQuantity);
 		Assert.Equal(2, loaded.inventoryItem("Sword").slots);
 		Assert.Equal(1, loaded.inventoryItem("Sword").pickupOrder);
+		Assert.Equal("village", character.deepCopy().mapPosition);
 	}
 
 	[Fact]
@@ -72,6 +73,19 @@ public class ModelTests
 		character.dropItem(sword);
 		character.refreshStats();
 		Assert.Equal(10, character.inventoryItemQuantity("Skill"));
+
+		character.pickupItem(new BBInventoryItem("Stamina", "lifeStat", "Stamina", 0));
+		character.refreshStats();
+		Assert.Null(character.firstItemOfType("shield"));
+
+		BBConfigManager.instance.configuration["GAStyleInventory"] = "YES";
+		character.pickupItem(new BBInventoryItem("Attack", "attackStat", "Attack", 1, 5));
+		BBInventoryItem curse = new BBInventoryItem("Curse", "misc", "Curse", 1);
+		curse.bonusID = "Attack";
+		curse.bonusValue = -3;
+		character.pickupItem(curse);
+		character.refreshStats();
+		Assert.Equal(1, character.inventoryItemQuantity("Attack"));
 	}
 
 	[Fact]

@@ -72,6 +72,11 @@ public class SavesTests
 		Assert.Equal(50, TestWorld.character().currentSectionID);
 		Assert.Equal("Turn to 151", text("Autoplay_activeLink"));
 		Assert.Null(Host.find("FadeCamera"));
+
+		System.IO.File.Delete(BBSystemHelper.documentsDirectory() + "savegames_Section 150");
+		Host.execute("_SCENE_CONTROL loadSavedGame Section 150");
+		Assert.Equal(new ArrayList { "Section 150" }, saves().saveGameNames());
+		Assert.Equal(1, saves().availableBookmarkCount());
 	}
 
 	[Fact]
