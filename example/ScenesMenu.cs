@@ -60,6 +60,7 @@ public static partial class Scenes
 		BBConfigTextMesh titleText = title.AddComponent<BBConfigTextMesh>();
 		titleText.configKey = "settings title";
 		titleText.maxWidth = 300;
+		titleText.textColor = Color.white;
 		button("CloseSettings", "Close settings", 0, -300, window).AddComponent<BBCloseSettingsWindowAction>();
 
 		if (cloudServerURL != null) {

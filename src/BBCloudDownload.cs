@@ -193,6 +193,12 @@ public class BBCloudDownload : MonoBehaviour {
 		
 		Debug.Log("Successfully downloaded main file:" + downloadID);
 		
+		if(wasCancelled)
+		{
+			finishedProcessing(downloadID);
+			return;
+		}
+		
 		if(this.usesZippedFiles && !forceNoZip)
 		{
 			Debug.Log("need to unzip book file: " + downloadID);
@@ -200,6 +206,13 @@ public class BBCloudDownload : MonoBehaviour {
 			string shortBookFileName = BBSystemHelper.lastPathComponent(cSet.bookFilename);
 			
 			List<string> extractFiles = BBSystemHelper.extractZipFile(cSet.bookFilename + ".zip", "ZIP_PASSWORD_PLACEHOLDER", BBSystemHelper.documentsDirectory());
+			
+			if(extractFiles.Count == 0)
+			{
+				File.Delete(cSet.bookFilename + ".zip");
+				downloadJSONError(downloadID, "no file in the zip");
+				return;
+			}
 			
 			if(File.Exists(cSet.bookFilename))
 			{

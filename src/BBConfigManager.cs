@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// Holds layered settings: configuration is the base layer loaded from JSON, bookConfig holds
@@ -549,7 +550,7 @@ public class BBConfigManager : MonoBehaviour
 			return (float)doubleValue;
 		}
 		
-		return float.Parse(sourceSet[key] as string);
+		return float.Parse(sourceSet[key] as string, CultureInfo.InvariantCulture);
 	}
 	
 	public Vector3 vector3ForKey(string key)
@@ -577,9 +578,9 @@ public class BBConfigManager : MonoBehaviour
 			return Vector3.zero;
 		}
 		string[] vals = strVal.Split(new char[] {','});
-		aVec3.x = float.Parse(vals[0]);
-		aVec3.y = float.Parse(vals[1]);
-		aVec3.z = float.Parse(vals[2]);
+		aVec3.x = float.Parse(vals[0], CultureInfo.InvariantCulture);
+		aVec3.y = float.Parse(vals[1], CultureInfo.InvariantCulture);
+		aVec3.z = float.Parse(vals[2], CultureInfo.InvariantCulture);
 		return aVec3;
 	}
 	
@@ -614,8 +615,8 @@ public class BBConfigManager : MonoBehaviour
 		strVal = strVal.Trim(charsToTrim);
 		
 		string[] vals = strVal.Split(new char[] {','});
-		aVec2.x = float.Parse(vals[0]);
-		aVec2.y = float.Parse(vals[1]);
+		aVec2.x = float.Parse(vals[0], CultureInfo.InvariantCulture);
+		aVec2.y = float.Parse(vals[1], CultureInfo.InvariantCulture);
 		return aVec2;
 	}
 	
@@ -630,8 +631,8 @@ public class BBConfigManager : MonoBehaviour
 		string strVal = raw.Trim(charsToTrim);
 		
 		string[] vals = strVal.Split(new char[] {','});
-		aVec2.x = float.Parse(vals[0]);
-		aVec2.y = float.Parse(vals[1]);
+		aVec2.x = float.Parse(vals[0], CultureInfo.InvariantCulture);
+		aVec2.y = float.Parse(vals[1], CultureInfo.InvariantCulture);
 		return aVec2;
 	}
 	
@@ -699,42 +700,42 @@ public class BBConfigManager : MonoBehaviour
 		}
 		// Each channel above 1 is treated as a 0 to 255 value. For example, "255,128,0" gives (1,
 		// 0.502, 0), while "0.5,0.5,0.5" is used as is. Alpha defaults to 1 when omitted.
-		if (float.Parse(vals[0]) > 1.0f)
+		if (float.Parse(vals[0], CultureInfo.InvariantCulture) > 1.0f)
 		{
-			aCol.r = (float.Parse(vals[0])/255.0f);
+			aCol.r = (float.Parse(vals[0], CultureInfo.InvariantCulture)/255.0f);
 		}
 		else
 		{
-			aCol.r = float.Parse(vals[0]);
+			aCol.r = float.Parse(vals[0], CultureInfo.InvariantCulture);
 		}
 		
-		if (float.Parse(vals[1]) > 1.0f)
+		if (float.Parse(vals[1], CultureInfo.InvariantCulture) > 1.0f)
 		{
-			aCol.g = (float.Parse(vals[1])/255.0f);
+			aCol.g = (float.Parse(vals[1], CultureInfo.InvariantCulture)/255.0f);
 		}
 		else
 		{
-			aCol.g = float.Parse(vals[1]);
+			aCol.g = float.Parse(vals[1], CultureInfo.InvariantCulture);
 		}
 		
-		if (float.Parse(vals[2]) > 1.0f)
+		if (float.Parse(vals[2], CultureInfo.InvariantCulture) > 1.0f)
 		{
-			aCol.b = (float.Parse(vals[2])/255.0f);
+			aCol.b = (float.Parse(vals[2], CultureInfo.InvariantCulture)/255.0f);
 		}
 		else
 		{
-			aCol.b = float.Parse(vals[2]);
+			aCol.b = float.Parse(vals[2], CultureInfo.InvariantCulture);
 		}
 		
 		if (vals.Length>3)
 		{
-			if (float.Parse(vals[3]) > 1.0f)
+			if (float.Parse(vals[3], CultureInfo.InvariantCulture) > 1.0f)
 			{
-				aCol.a = (float.Parse(vals[3])/255.0f);
+				aCol.a = (float.Parse(vals[3], CultureInfo.InvariantCulture)/255.0f);
 			}
 			else
 			{
-				aCol.a = float.Parse(vals[3]);
+				aCol.a = float.Parse(vals[3], CultureInfo.InvariantCulture);
 			}
 		}
 		else

@@ -14,7 +14,7 @@ public class BBConfigTextMesh : MonoBehaviour
 		theMesh = (TextMesh) GetComponent(typeof(TextMesh));
 		
 		theMesh.text = BBConfigManager.instance.stringForKey(configKey);
-		theMesh.font.material.color = textColor;
+		theMesh.color = textColor;
 		
 		Vector3 aScale = transform.localScale;
 		
@@ -22,9 +22,10 @@ public class BBConfigTextMesh : MonoBehaviour
 		// if the renderer exceeds maxWidth, scale down
 		while(renderer.bounds.size.x > maxWidth)
 		{
-			aScale.x -= 0.5f;
-			aScale.y -= 0.5f;
-			aScale.z -= 0.5f;
+			float shrink = maxWidth / renderer.bounds.size.x;
+			aScale.x *= shrink;
+			aScale.y *= shrink;
+			aScale.z *= shrink;
 			transform.localScale = aScale;
 		}
 		

@@ -17,11 +17,11 @@ public class BBDebugConsole : MonoBehaviour {
 	static BBDebugConsole sharedInstance = null;
 	public static BBDebugConsole instance {
 		get {
-			checkedForSharedInstance = true;
 			if ( sharedInstance == null ) {
 				if(checkedForSharedInstance == true) {
 					return null;
 				}
+				checkedForSharedInstance = true;
 
 				sharedInstance = FindObjectOfType( typeof( BBDebugConsole ) ) as BBDebugConsole;
 				if ( sharedInstance == null ) {

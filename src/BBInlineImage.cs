@@ -134,11 +134,11 @@ public class BBInlineImage : MonoBehaviour
 		}
 		else
 		{
-		// The longer side sets the scale, e.g. 600x400 with maxWidth 300 gives 0.5, making it
-		// 300x200.
+		// The side furthest over its limit sets the scale, e.g. 600x400 with maxWidth 300 and
+		// maxHeight 400 gives 0.5, making it 300x200.
 		float proportion = maxHeight / finalHeight;
 		
-		if(finalWidth > finalHeight)
+		if(maxWidth / finalWidth < proportion)
 			proportion = maxWidth / finalWidth;
 		
 		finalWidth = finalWidth * proportion;

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 using ICSharpCode.SharpZipLib.Core;
@@ -180,10 +181,15 @@ public class BBSystemHelper : MonoBehaviour
 		try {
 			// Every binary write uses this one temporary name, so two writes must not overlap.
 			string temporaryFilename = documentsDirectory () + "temporaryAtomicBinarySaveFile";
+			// An append starts the temporary file as a copy of the target, as the string write does.
+			bool appendToCopy = append && File.Exists (filePath);
+			if (appendToCopy) {
+				File.Copy (filePath, temporaryFilename, true);
+			}
 
-			BinaryWriter binWriter = new BinaryWriter (File.Open (temporaryFilename, FileMode.Create));
-			binWriter.Write (data);
-			binWriter.Close ();
+			using (BinaryWriter binWriter = new BinaryWriter (File.Open (temporaryFilename, appendToCopy ? FileMode.Append : FileMode.Create))) {
+				binWriter.Write (data);
+			}
 
 			// File.Move fails when the target exists, so the old file is removed only after the
 			// new data is fully written.
@@ -214,9 +220,9 @@ public class BBSystemHelper : MonoBehaviour
 			} else {
 				removeFileAtPath (temporaryFilename);
 			}
-			StreamWriter writer = new StreamWriter (temporaryFilename, append);
-			writer.Write (data);
-			writer.Close ();
+			using (StreamWriter writer = new StreamWriter (temporaryFilename, append)) {
+				writer.Write (data);
+			}
 
 			// The delete comes after the write so that a failed write leaves the original file in
 			// place.
@@ -240,9 +246,10 @@ public class BBSystemHelper : MonoBehaviour
 	public static string stringWithContentsOfFile (string filePath)
 	{
 		try {
-			StreamReader reader = new StreamReader (filePath);
-			string rawFile = reader.ReadToEnd ();
-			reader.Close ();
+			string rawFile;
+			using (StreamReader reader = new StreamReader (filePath)) {
+				rawFile = reader.ReadToEnd ();
+			}
 			// An empty file is reported as null, the same as a missing or unreadable file.
 			if (rawFile.Length == 0) {
 				return null;
@@ -335,7 +342,7 @@ public class BBSystemHelper : MonoBehaviour
 		int index = 0;
 		foreach (string key in theTable.Keys) {
 			// Nested tables are printed in place, without their own key.
-			if (theTable [key].GetType () == typeof(System.Collections.Hashtable)) {
+			if (theTable [key] != null && theTable [key].GetType () == typeof(System.Collections.Hashtable)) {
 				debugHashtable (theTable [key] as Hashtable);
 			} else {
 				Debug.Log ( "'" + key + "' -> '" + theTable [key] + "'");
@@ -376,12 +383,15 @@ public class BBSystemHelper : MonoBehaviour
 			double temp = (double)unknownType;
 			return (float)temp;
 		} else {
-			return float.Parse (unknownType.ToString ());
+			return float.Parse (unknownType.ToString (), CultureInfo.InvariantCulture);
 		}
 	}
 
 	public static bool boolFromHashObject (object unknownType)
 	{
+		if (unknownType == null) {
+			return false;
+		}
 
 		// Only the exact text "YES" is true. "yes", "true" and "1" are all false.
 		if (unknownType.ToString () == "YES") {
@@ -418,7 +428,7 @@ public class BBSystemHelper : MonoBehaviour
 		string trimmed = raw.Trim (charsToTrim);
 		string[] numbers = trimmed.Split (new char[] {','});
 
-		return  new Vector2 (float.Parse (numbers [0]), float.Parse (numbers [1]));
+		return  new Vector2 (float.Parse (numbers [0], CultureInfo.InvariantCulture), float.Parse (numbers [1], CultureInfo.InvariantCulture));
 
 	}
 

@@ -189,7 +189,7 @@ public class BBZoomSimple : MonoBehaviour
 			bbZoomTile.resourcePath = string.Empty+BBConfigManager.instance.stringForKey("tiledMapPath")+"_"+(tileSet)+"_"+yi+"_"+xi;
 			bbZoomTile.tileSet = tileSet;
 			
-			bbZoomTile.cullingVolumeBounds = cullingVolume.renderer.bounds;
+			bbZoomTile.cullingVolume = cullingVolume.renderer;
 			allTiles.Add(bbZoomTile);
 			tile.renderer.enabled = false;
 			

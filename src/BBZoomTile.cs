@@ -20,7 +20,7 @@ public class BBZoomTile : MonoBehaviour
 	public int rowIndex;
 	public int columnIndex;
 	
-	public Bounds cullingVolumeBounds;
+	public Renderer cullingVolume;
 	
 	bool tileSetActive = false;
 	
@@ -80,10 +80,11 @@ public class BBZoomTile : MonoBehaviour
 	/// </summary>
 	bool insideCullingVolume(){
 		Bounds bounds = gameObject.renderer.bounds;
+		Bounds cullingVolumeBounds = cullingVolume.bounds;
 		
 		// The boxes overlap when, on every axis, the distance between centres is no more than the
-		// sum of the extents. Touching counts as inside. The volume bounds are the copy taken when
-		// the tile was built.
+		// sum of the extents. Touching counts as inside. The volume bounds are read at each check,
+		// so they follow the volume once it is set up.
 		if(Mathf.Abs (bounds.center.x - cullingVolumeBounds.center.x) > (bounds.extents.x + cullingVolumeBounds.extents.x)) {return false; }
 		if(Mathf.Abs (bounds.center.y - cullingVolumeBounds.center.y) > (bounds.extents.y + cullingVolumeBounds.extents.y)) {return false; }
 		if(Mathf.Abs (bounds.center.z - cullingVolumeBounds.center.z) > (bounds.extents.z + cullingVolumeBounds.extents.z)) {return false; }

@@ -23,6 +23,11 @@ public class ConsoleTests
 		console.addLogMessage("first");
 		console.addLogMessage("second");
 		Assert.Equal("first\nsecond\n", File.ReadAllText(BBSystemHelper.documentsDirectory() + "console.txt"));
+		Assert.Same(console, BBDebugConsole.instance);
+		string data = BBSystemHelper.documentsDirectory() + "data";
+		BBSystemHelper.writeDataToFile(data, new byte[] { 1 }, true);
+		BBSystemHelper.writeDataToFile(data, new byte[] { 2 }, true);
+		Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(data));
 
 		BBNotificationServer.instance.postNotification("BBBackquoteButtonPressed");
 		Assert.True(console.showConsole);

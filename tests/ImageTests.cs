@@ -56,7 +56,7 @@ public class ImageTests
 	}
 
 	[Fact]
-	public void SizingKeepsSmallImagesAndScalesByTheLongerSideThenTheScreen()
+	public void SizingKeepsSmallImagesAndScalesIntoTheLimitsThenTheScreen()
 	{
 		BBInlineImage image = openWatchtower();
 
@@ -77,6 +77,12 @@ public class ImageTests
 		} finally {
 			Screen.width = 1024;
 		}
+
+		BBOrientationController.instance.maxInlineImageWidth = 300;
+		BBOrientationController.instance.maxInlineImageHeight = 600;
+		image.listedImageSize = new Vector2(450, 500);
+		image.loadTexture();
+		Assert.Equal(new Vector2(300, 500 * 300 / 450f), new Vector2(image.finalWidth, image.finalHeight));
 	}
 
 	[Fact]

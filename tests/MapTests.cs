@@ -108,5 +108,9 @@ public class MapTests
 		Assert.Equal(17, tiles.getTileCount());
 		Host.execute("scroll -1");
 		Assert.Equal(new[] { 2 }, shownTileSets());
+
+		Host.find("CullingVolume").transform.localPosition = new Vector3(100, 0, 0);
+		Host.settle();
+		Assert.Empty(shownTileSets());
 	}
 }

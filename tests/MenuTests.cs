@@ -187,6 +187,14 @@ public class MenuTests
 			Assert.Empty((UnityEngine.Object.FindObjectOfType(typeof(BBCloudDownload)) as BBCloudDownload).setsThatChanged);
 			Assert.NotEmpty(BBGameController.instance.books);
 
+			MemoryStream empty = new MemoryStream();
+			new ZipOutputStream(empty).Dispose();
+			server.files["books/sample/manifest.txt"] = Encoding.UTF8.GetBytes("3_sample.txt");
+			server.files["books/sample/3_sample.txt.zip"] = empty.ToArray();
+			TestWorld.startGame(documents);
+			Assert.Empty((UnityEngine.Object.FindObjectOfType(typeof(BBCloudDownload)) as BBCloudDownload).setsBeingProcessed);
+			Assert.Equal("2_sample.txt", File.ReadAllText(documents + "/sample00_manifest.txt"));
+
 			server.Dispose();
 			TestWorld.startGame(documents);
 			Assert.Empty((UnityEngine.Object.FindObjectOfType(typeof(BBCloudDownload)) as BBCloudDownload).setsBeingProcessed);
@@ -236,6 +244,13 @@ public class MenuTests
 		Assert.Equal("Settings", title.text);
 		BBConfigManager.instance.addBookConfigEntry("settings title", "Réglages");
 		Assert.Equal("Réglages", title.text);
+		GameObject copy = (GameObject)UnityEngine.Object.Instantiate(title.gameObject);
+		copy.GetComponent<BBConfigTextMesh>().textColor = Color.red;
+		copy.GetComponent<BBConfigTextMesh>().maxWidth = 0.4f;
+		Engine.Step();
+		Assert.Equal(Color.red, copy.GetComponent<TextMesh>().color);
+		Assert.Equal(Color.white, title.color);
+		Assert.Equal(0.4f, copy.transform.localScale.x, 3);
 
 		GameObject window = GameObject.Find("SettingsWindow");
 		window.transform.localPosition = new Vector3(0, 200, 0);

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -77,9 +78,17 @@ public class ServiceTests
 		Assert.Equal(0, config.intForKey("missing"));
 		Assert.True(config.boolForKey("flag"));
 		Assert.False(config.boolForKey("lower flag"));
+		Assert.False(BBSystemHelper.boolFromHashObject(null));
 		Color colour = config.colorForKey("colour");
 		Assert.Equal(1f, colour.r);
 		Assert.Equal(0.5f, colour.b);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			Assert.Equal(0.5f, config.colorForKey("colour").b);
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 		Assert.Equal(Color.white, config.colorForKey("missing"));
 
 		Hashtable temp = new Hashtable();
