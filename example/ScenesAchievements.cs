@@ -66,6 +66,7 @@ public static partial class Scenes
 		coverButton.achievementID = "achLuckyRoller";
 		coverButton.thumbImageName = "GAML/sampleImages/cover";
 		coverButton.forceBigTexture = Resources.Load("GAML/sampleImages/cover") as Texture;
+		coverButton.forceBigTexture_fr = coverButton.forceBigTexture;
 		coverButton.mySprite = prefab("GalleryCoverImage", cover.transform).AddComponent<UISprite>();
 
 		GameObject bigObject = make("bigImage", 0, 0);
