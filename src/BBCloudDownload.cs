@@ -219,10 +219,7 @@ public class BBCloudDownload : MonoBehaviour {
 				File.Delete(cSet.bookFilename);
 			}
 				
-			if(extractFiles.Count > 0)
-			{
-				File.Move(extractFiles[0], cSet.bookFilename);
-			}
+			File.Move(extractFiles[0], cSet.bookFilename);
 				
 			File.Delete(cSet.bookFilename + ".zip");
 			

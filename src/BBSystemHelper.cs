@@ -182,12 +182,13 @@ public class BBSystemHelper : MonoBehaviour
 			// Every binary write uses this one temporary name, so two writes must not overlap.
 			string temporaryFilename = documentsDirectory () + "temporaryAtomicBinarySaveFile";
 			// An append starts the temporary file as a copy of the target, as the string write does.
-			bool appendToCopy = append && File.Exists (filePath);
-			if (appendToCopy) {
+			if (append && File.Exists (filePath)) {
 				File.Copy (filePath, temporaryFilename, true);
+			} else {
+				removeFileAtPath (temporaryFilename);
 			}
 
-			using (BinaryWriter binWriter = new BinaryWriter (File.Open (temporaryFilename, appendToCopy ? FileMode.Append : FileMode.Create))) {
+			using (BinaryWriter binWriter = new BinaryWriter (File.Open (temporaryFilename, FileMode.Append))) {
 				binWriter.Write (data);
 			}
 
