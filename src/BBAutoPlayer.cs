@@ -197,18 +197,18 @@ public class BBAutoPlayer : MonoBehaviour {
 			// if we're on the gallery, open every image
 			if (Application.loadedLevelName == "artGallery") {
 				yield return new WaitForSeconds(1.2f);
-				GameObject canvas = GameObject.Find("bigImage");
+				GameObject bigImage = GameObject.Find("bigImage");
 				
-				BBBotZArtGalleryButton[] storylinks = FindObjectsOfType( typeof(BBBotZArtGalleryButton) ) as BBBotZArtGalleryButton[];
+				BBBotZArtGalleryButton[] galleryButtons = FindObjectsOfType( typeof(BBBotZArtGalleryButton) ) as BBBotZArtGalleryButton[];
 			
 				takePicture();
 			
 				// Each image is closed again before the next button is clicked.
-				foreach(BBBotZArtGalleryButton action in storylinks) {				
-					if (action.gameObject.activeSelf) {
-						action.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				foreach(BBBotZArtGalleryButton button in galleryButtons) {				
+					if (button.gameObject.activeSelf) {
+						button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 						yield return new WaitForSeconds(0.6f);
-						canvas.SendMessage("doCloseImage", SendMessageOptions.DontRequireReceiver);
+						bigImage.SendMessage("doCloseImage", SendMessageOptions.DontRequireReceiver);
 						yield return new WaitForSeconds(0.3f);
 					}			
 				}
@@ -229,10 +229,10 @@ public class BBAutoPlayer : MonoBehaviour {
 				
 				takePicture();
 			
-				BBAchievementButton[] storylinks = FindObjectsOfType( typeof(BBAchievementButton) ) as BBAchievementButton[];
-				foreach(BBAchievementButton action in storylinks) {				
-					if (action.gameObject.activeSelf) {
-						action.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				BBAchievementButton[] achievementButtons = FindObjectsOfType( typeof(BBAchievementButton) ) as BBAchievementButton[];
+				foreach(BBAchievementButton button in achievementButtons) {				
+					if (button.gameObject.activeSelf) {
+						button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 						yield return new WaitForSeconds(0.6f);
 						popObject.SendMessage("unPop", SendMessageOptions.DontRequireReceiver);
 						yield return new WaitForSeconds(0.3f);

@@ -30,21 +30,21 @@ public class BBCharacter {
 		// Restores a character from the Hashtable made by archiveRepresentation. The inventory and
 		// stashedInventory entries must be present. Item state is rebuilt through
 		// BBInventoryItem's Hashtable constructor.
-		Hashtable hash = archive["inventory"] as Hashtable;
-		foreach (string key in hash.Keys) {
-			this.inventory[key] = new BBInventoryItem(hash[key] as Hashtable);
+		Hashtable inventoryArchive = archive["inventory"] as Hashtable;
+		foreach (string key in inventoryArchive.Keys) {
+			this.inventory[key] = new BBInventoryItem(inventoryArchive[key] as Hashtable);
 		}
-		Hashtable hash2 = archive["stashedInventory"] as Hashtable;
-		foreach (string key2 in hash2.Keys) {
-			this.stashedInventory[key2] = new BBInventoryItem(hash2[key2] as Hashtable);
+		Hashtable stashArchive = archive["stashedInventory"] as Hashtable;
+		foreach (string key in stashArchive.Keys) {
+			this.stashedInventory[key] = new BBInventoryItem(stashArchive[key] as Hashtable);
 		}
 		
 		// This entry may be absent from an archive. In that case the super stash is left empty
 		// instead of failing.
-		Hashtable hash3 = archive["superStashedInventory"] as Hashtable;
-		if (hash3!=null) {
-			foreach (string key3 in hash3.Keys) {
-				this.superStashedInventory[key3] = new BBInventoryItem(hash3[key3] as Hashtable);
+		Hashtable superStashArchive = archive["superStashedInventory"] as Hashtable;
+		if (superStashArchive!=null) {
+			foreach (string key in superStashArchive.Keys) {
+				this.superStashedInventory[key] = new BBInventoryItem(superStashArchive[key] as Hashtable);
 			}
 		}
 
@@ -72,16 +72,13 @@ public class BBCharacter {
 		c.mapPosition = this.mapPosition;
 		c.pickupIndex= this.pickupIndex;
 		foreach (string key in this.inventory.Keys) {
-			BBInventoryItem item = (this.inventory[key] as BBInventoryItem).deepCopy();
-			c.inventory[key] = item;
+			c.inventory[key] = (this.inventory[key] as BBInventoryItem).deepCopy();
 		}
-		foreach (string key2 in this.stashedInventory.Keys) {
-			BBInventoryItem item2 = (this.stashedInventory[key2] as BBInventoryItem).deepCopy();
-			c.stashedInventory[key2] = item2;
+		foreach (string key in this.stashedInventory.Keys) {
+			c.stashedInventory[key] = (this.stashedInventory[key] as BBInventoryItem).deepCopy();
 		}
-		foreach (string key3 in this.superStashedInventory.Keys) {
-			BBInventoryItem item3 = (this.superStashedInventory[key3] as BBInventoryItem).deepCopy();
-			c.superStashedInventory[key3] = item3;
+		foreach (string key in this.superStashedInventory.Keys) {
+			c.superStashedInventory[key] = (this.superStashedInventory[key] as BBInventoryItem).deepCopy();
 		}
 		return c;
 	}
@@ -150,11 +147,11 @@ public class BBCharacter {
 				}
 			}
 		}
-		foreach (Hashtable item2 in stashed) {
-			string gameID2 = item2["gameID"] as string;
-			int qty2 = BBSystemHelper.intFromHashObject(item2["qty"]);
-			int slots2 = BBSystemHelper.intFromHashObject(item2["slots"]);
-			this.pickupItemWithID(gameID2, qty2, slots2);
+		foreach (Hashtable stashedItem in stashed) {
+			string gameID = stashedItem["gameID"] as string;
+			int qty = BBSystemHelper.intFromHashObject(stashedItem["qty"]);
+			int slots = BBSystemHelper.intFromHashObject(stashedItem["slots"]);
+			this.pickupItemWithID(gameID, qty, slots);
 		}
 		
 		// Every converted character is given these four capability flags, whatever the old save
@@ -674,18 +671,15 @@ public class BBCharacter {
 		// "melee".
 		if (itemType=="melee") {
 			string noWeapon = BBConfigManager.instance.stringForKey("default no weapon");
-			BBInventoryItem noItem = new BBInventoryItem(noWeapon, "melee", noWeapon, 1, 0);
-			return noItem;
+			return new BBInventoryItem(noWeapon, "melee", noWeapon, 1, 0);
 		}
 		if (itemType=="armour") {
-			string noWeapon = BBConfigManager.instance.stringForKey("default no armour");
-			BBInventoryItem noItem = new BBInventoryItem(noWeapon, "melee", noWeapon, 1, 0);
-			return noItem;
+			string noArmour = BBConfigManager.instance.stringForKey("default no armour");
+			return new BBInventoryItem(noArmour, "melee", noArmour, 1, 0);
 		}
 		if (itemType=="rangedAttackStat") {
 			string noRanged = BBConfigManager.instance.stringForKey("default no ranged");
-			BBInventoryItem noItem = new BBInventoryItem(noRanged, "rangedAttackStat", noRanged, 1, 0);
-			return noItem;
+			return new BBInventoryItem(noRanged, "rangedAttackStat", noRanged, 1, 0);
 		}
 		
 		return null;
@@ -693,9 +687,9 @@ public class BBCharacter {
 	public List<BBInventoryItem> allItemsWithTypes(List<string> types) {
 		List<BBInventoryItem> items = new List<BBInventoryItem>();
 		foreach (string type in types) {
-			List<BBInventoryItem> items2 = this.allItemsOfType(type);
-			if (items2!=null && items2.Count>0) {
-				items.AddRange(items2);
+			List<BBInventoryItem> itemsOfType = this.allItemsOfType(type);
+			if (itemsOfType!=null && itemsOfType.Count>0) {
+				items.AddRange(itemsOfType);
 			}
 		}
 		return items;
@@ -819,11 +813,11 @@ public class BBCharacter {
 		int iLevel = -1;
 		BBInventoryItem bestSoFar = null;
 		if (this.typeMap.Count>0) {
-			ArrayList types = this.typeMap[itemType] as ArrayList;
-			if (types == null) {
+			ArrayList itemsOfType = this.typeMap[itemType] as ArrayList;
+			if (itemsOfType == null) {
 				return bestSoFar;
 			}
-			foreach (BBInventoryItem item in types) {
+			foreach (BBInventoryItem item in itemsOfType) {
 				if (item==null) continue;
 				if (item.quantity==0) continue;
 				if (iLevel < item.statValue) {
@@ -945,8 +939,7 @@ public class BBCharacter {
 		item.resetQuantity(newQuantity);
 	}
 	public string maxItemGameIDforGameID(string gameID) {
-		string maxItemGameID = "max_" + gameID;		
-		return maxItemGameID;
+		return "max_" + gameID;
 	}
 	/// <summary>
 	/// The result is floored at 0, then raised to a carried "min_" quantity if one is present.
@@ -970,8 +963,7 @@ public class BBCharacter {
 		item.resetQuantity(newQuantity);
 	}
 	public string minItemGameIDforGameID(string gameID) {
-		string minItemGameID = "min_" + gameID;		
-		return minItemGameID;
+		return "min_" + gameID;
 	}
 	public void dumpInventory() {
 		string equippedStr = string.Empty;

@@ -478,17 +478,17 @@ public class BBConfigManager : MonoBehaviour
 	{
 		
 		usedConfigs[key] = key;
-		string keyString = stringForKey(key);
-		if(keyString == null)
+		string configValue = stringForKey(key);
+		if(configValue == null)
 		{
-			return keyString;
+			return configValue;
 		}
-		int lastIndex = keyString.LastIndexOf('.');
+		int lastIndex = configValue.LastIndexOf('.');
 		if(lastIndex < 0)
 		{
-			return keyString;
+			return configValue;
 		}
-		return keyString.Substring(0, lastIndex);
+		return configValue.Substring(0, lastIndex);
 	}
 	
 	public int intForKey(string key)

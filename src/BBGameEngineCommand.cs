@@ -8,8 +8,6 @@ using System.Collections.Generic;
 public class BBGameEngineCommand : MonoBehaviour
 {
 
-	static Action eh;
-	
 	/// <summary>
 	/// Commands are split on '_'; only the first part selects the command and only
 	/// doubleItemQuantity reads a second part. Unknown commands are ignored.
@@ -29,7 +27,7 @@ public class BBGameEngineCommand : MonoBehaviour
 		}
 	
 		if( splitUp[ 0 ] == "doubleItemQuantity" && splitUp.Length > 1 ){
-			doubleItemQuantity( splitUp[ 1 ].ToString() );
+			doubleItemQuantity( splitUp[ 1 ] );
 			return;
 		}
 	
@@ -57,14 +55,14 @@ public class BBGameEngineCommand : MonoBehaviour
 	public static void setMaxStats(){
 		BBCharacter character = BBGameController.instance.character;
 
-		BBInventoryItem lItem = character.inventoryItem( "Luck" );
-		BBInventoryItem ssItem = character.inventoryItem( "Skill" );
-		BBInventoryItem stItem = character.inventoryItem( "Stamina" );
+		BBInventoryItem luckItem = character.inventoryItem( "Luck" );
+		BBInventoryItem skillItem = character.inventoryItem( "Skill" );
+		BBInventoryItem staminaItem = character.inventoryItem( "Stamina" );
 		
 		// Maximum Stats
-		character.pickupItemWithID( "max_" + lItem.gameID, lItem.quantity );
-		character.pickupItemWithID(  "max_" + ssItem.gameID , ssItem.quantity );
-		character.pickupItemWithID(  "max_" + stItem.gameID, stItem.quantity );
+		character.pickupItemWithID( "max_" + luckItem.gameID, luckItem.quantity );
+		character.pickupItemWithID(  "max_" + skillItem.gameID , skillItem.quantity );
+		character.pickupItemWithID(  "max_" + staminaItem.gameID, staminaItem.quantity );
 	}
 	
 	

@@ -50,14 +50,14 @@ public class BBLayoutImage: BBLayoutItem
 		
 		float thisLineHeight = BBLinePool.instance.lineHeight;
 			
-		float proposedChange = pixelHeight() ;
+		float buttonHeight = pixelHeight() ;
 		
-		float offsetFowJitterSpaceBelowAndAbove = proposedChange * manualAdjustFactor;
+		float offsetFowJitterSpaceBelowAndAbove = buttonHeight * manualAdjustFactor;
 		
 	   
 		// Raises the button by its height over the line height divided by 1.2, e.g. 60 on 36 gives
 		// 20, plus 0.15 of its height, 9.
-		float adjAmount = (proposedChange - thisLineHeight) / 1.2f;
+		float adjAmount = (buttonHeight - thisLineHeight) / 1.2f;
 		
 		Vector3 thePosition = transform.localPosition;
 		

@@ -249,12 +249,10 @@ public class BBMapPan : MonoBehaviour
 		
 		Vector3 panFrameOrigin = new Vector3(panToFrame.x, panToFrame.y, 0);
 		
-		Vector3 panMoveDiff = panFrameOrigin;
-		
 		Vector3 currMoveOffset = movementTarget.transform.position;
 		
-		currMoveOffset.x = currMoveOffset.x - panMoveDiff.x;
-		currMoveOffset.y = currMoveOffset.y - panMoveDiff.y;
+		currMoveOffset.x = currMoveOffset.x - panFrameOrigin.x;
+		currMoveOffset.y = currMoveOffset.y - panFrameOrigin.y;
 		
 		movementTarget.transform.position = currMoveOffset;
 		
@@ -267,11 +265,11 @@ public class BBMapPan : MonoBehaviour
 		Vector3 viewUpperLeft = panCam.WorldToViewportPoint(upperLeft.transform.position);
 		Vector3 viewLowerRight = panCam.WorldToViewportPoint(lowerRight.transform.position);
 		
-		Vector3 localCalc = panCam.WorldToViewportPoint(upperLeft.transform.position);
+		Vector3 cornerInView = panCam.WorldToViewportPoint(upperLeft.transform.position);
 		
 		Vector3 endMovement = Vector3.zero;
 		
-		Vector3 topleft = panCam.ViewportToWorldPoint(new Vector3(0, 1f, 0));
+		Vector3 screenCorner = panCam.ViewportToWorldPoint(new Vector3(0, 1f, 0));
 		
 		//small board fix
 		bool smallBoard = false;
@@ -282,46 +280,46 @@ public class BBMapPan : MonoBehaviour
 		}
 		else
 		{
-			if(localCalc.x > 0 && localCalc.x < 1)
+			if(cornerInView.x > 0 && cornerInView.x < 1)
 			{
-				endMovement.x = (topleft.x - upperLeft.transform.position.x);
+				endMovement.x = (screenCorner.x - upperLeft.transform.position.x);
 			}
 			
-			if(localCalc.y > 0 && localCalc.y < 1)
+			if(cornerInView.y > 0 && cornerInView.y < 1)
 			{
-				endMovement.y = (topleft.y - upperLeft.transform.position.y);
+				endMovement.y = (screenCorner.y - upperLeft.transform.position.y);
 			}
 		}
 		
-		localCalc = panCam.WorldToViewportPoint(lowerRight.transform.position);
+		cornerInView = panCam.WorldToViewportPoint(lowerRight.transform.position);
 		
-		topleft = panCam.ViewportToWorldPoint(new Vector3(1f, 0, 0));
+		screenCorner = panCam.ViewportToWorldPoint(new Vector3(1f, 0, 0));
 		
 		if(viewUpperLeft.y - viewLowerRight.y < 1f)
 		{
 			endMovement.y = -movementTarget.transform.position.y;
 			
-			if(localCalc.x > 0 && localCalc.x < 1 && !smallBoard)
+			if(cornerInView.x > 0 && cornerInView.x < 1 && !smallBoard)
 			{
-				endMovement.x = (topleft.x - lowerRight.transform.position.x);
+				endMovement.x = (screenCorner.x - lowerRight.transform.position.x);
 			}
 		}
 		else
 		{
-			if(localCalc.x > 0 && localCalc.x < 1)
+			if(cornerInView.x > 0 && cornerInView.x < 1)
 			{
-				endMovement.x = (topleft.x - lowerRight.transform.position.x);
+				endMovement.x = (screenCorner.x - lowerRight.transform.position.x);
 			}
 			
-			if(localCalc.y > 0 && localCalc.y < 1)
+			if(cornerInView.y > 0 && cornerInView.y < 1)
 			{
-				endMovement.y = (topleft.y - lowerRight.transform.position.y);
+				endMovement.y = (screenCorner.y - lowerRight.transform.position.y);
 			}
 		}
 		
-		Vector3 endMovement2 = movementTarget.transform.position + endMovement;
-		Debug.Log("EndMovement:" + endMovement2.ToString());
-		movementTarget.transform.position = endMovement2;
+		Vector3 endPosition = movementTarget.transform.position + endMovement;
+		Debug.Log("EndMovement:" + endPosition.ToString());
+		movementTarget.transform.position = endPosition;
 		
 	}
 	
@@ -330,11 +328,11 @@ public class BBMapPan : MonoBehaviour
 		Vector3 viewUpperLeft = panCam.WorldToViewportPoint(upperLeft.transform.position);
 		Vector3 viewLowerRight = panCam.WorldToViewportPoint(lowerRight.transform.position);
 		
-		Vector3 localCalc = panCam.WorldToViewportPoint(upperLeft.transform.position);
+		Vector3 cornerInView = panCam.WorldToViewportPoint(upperLeft.transform.position);
 		
 		Vector3 endMovement = Vector3.zero;
 		
-		Vector3 topleft = panCam.ViewportToWorldPoint(new Vector3(0, 1f, 0));
+		Vector3 screenCorner = panCam.ViewportToWorldPoint(new Vector3(0, 1f, 0));
 		
 		//small board fix
 		bool smallBoard = false;
@@ -348,20 +346,20 @@ public class BBMapPan : MonoBehaviour
 		}
 		else
 		{
-			if(localCalc.x > 0 && localCalc.x < 1)
+			if(cornerInView.x > 0 && cornerInView.x < 1)
 			{
-				endMovement.x = (topleft.x - upperLeft.transform.position.x);
+				endMovement.x = (screenCorner.x - upperLeft.transform.position.x);
 			}
 			
-			if(localCalc.y > 0 && localCalc.y < 1)
+			if(cornerInView.y > 0 && cornerInView.y < 1)
 			{
-				endMovement.y = (topleft.y - upperLeft.transform.position.y);
+				endMovement.y = (screenCorner.y - upperLeft.transform.position.y);
 			}
 		}
 		
-		localCalc = panCam.WorldToViewportPoint(lowerRight.transform.position);
+		cornerInView = panCam.WorldToViewportPoint(lowerRight.transform.position);
 		
-		topleft = panCam.ViewportToWorldPoint(new Vector3(1f, 0, 0));
+		screenCorner = panCam.ViewportToWorldPoint(new Vector3(1f, 0, 0));
 		
 		if(viewUpperLeft.y - viewLowerRight.y < 1f)
 		{
@@ -373,24 +371,24 @@ public class BBMapPan : MonoBehaviour
 		}
 		else
 		{
-			if(localCalc.x > 0 && localCalc.x < 1)
+			if(cornerInView.x > 0 && cornerInView.x < 1)
 			{
-				endMovement.x = (topleft.x - lowerRight.transform.position.x);
+				endMovement.x = (screenCorner.x - lowerRight.transform.position.x);
 			}
 			
-			if(localCalc.y > 0 && localCalc.y < 1)
+			if(cornerInView.y > 0 && cornerInView.y < 1)
 			{
-				endMovement.y = (topleft.y - lowerRight.transform.position.y);
+				endMovement.y = (screenCorner.y - lowerRight.transform.position.y);
 			}
 		}
 		
-		Vector3 endMovement2 = movementTarget.transform.position + endMovement;
-		Debug.Log("EndMovement:" + endMovement2.ToString());
+		Vector3 endPosition = movementTarget.transform.position + endMovement;
+		Debug.Log("EndMovement:" + endPosition.ToString());
 		
 		snapping = true;
 		BBAnimationHelper.lerpMe(this, 1f/10f, (lerpValue) => 
 			{
-				movementTarget.transform.position = Vector3.Lerp(movementTarget.transform.position, endMovement2, lerpValue);
+				movementTarget.transform.position = Vector3.Lerp(movementTarget.transform.position, endPosition, lerpValue);
 			},
 			() => 	{
 				snapping = false;

@@ -179,21 +179,21 @@ public class BBRiddleLink : BBPopupLink
 	private void passRiddle() {
 		string gameIDStr = gameID + "PASS";
 		// The PASS item's quantity records how many guesses were used.
-		BBInventoryItem invItem = new BBInventoryItem(gameIDStr, "roll", gameIDStr, guessCount);
-		BBGameController.instance.character.pickupItem(invItem);
+		BBInventoryItem resultItem = new BBInventoryItem(gameIDStr, "roll", gameIDStr, guessCount);
+		BBGameController.instance.character.pickupItem(resultItem);
 		// Taking gameID marks the riddle as done, on pass and on fail alike.
-		BBInventoryItem invItem2 = new BBInventoryItem(gameID, "roll", gameID, 1);
-		BBGameController.instance.character.pickupItem(invItem2);
+		BBInventoryItem doneItem = new BBInventoryItem(gameID, "roll", gameID, 1);
+		BBGameController.instance.character.pickupItem(doneItem);
 		this.pickupExtraIDs();
 		this.finishPopup();	
 	}
 
 	private void failRiddle() {
 		string gameIDStr = gameID + "FAIL";
-		BBInventoryItem invItem = new BBInventoryItem(gameIDStr, "roll", gameIDStr, guessCount);
-		BBGameController.instance.character.pickupItem(invItem);
-		BBInventoryItem invItem2 = new BBInventoryItem(gameID, "roll", gameID, 1);
-		BBGameController.instance.character.pickupItem(invItem2);
+		BBInventoryItem resultItem = new BBInventoryItem(gameIDStr, "roll", gameIDStr, guessCount);
+		BBGameController.instance.character.pickupItem(resultItem);
+		BBInventoryItem doneItem = new BBInventoryItem(gameID, "roll", gameID, 1);
+		BBGameController.instance.character.pickupItem(doneItem);
 		this.finishPopup();	
 	}
 

@@ -24,19 +24,19 @@ public class BBSliderWithValueLabel : MonoBehaviour
     public void setInitialSliderValue(float rawValue)
     {
         float range = max - min;
-        float usedValue = rawValue - min;
-        float trueValue = usedValue / range;
-        slider.sliderValue = trueValue;
+        float offsetFromMin = rawValue - min;
+        float sliderPosition = offsetFromMin / range;
+        slider.sliderValue = sliderPosition;
         slider.ForceUpdate();
         // hot is still false here, so this call returns without updating the label; the label
         // changes only after hot is set.
-        OnSliderChange(trueValue);
+        OnSliderChange(sliderPosition);
         
         hot = true;
         slider.ForceUpdate();
     }
 	
-	void OnSliderChange(float rawValue)
+	void OnSliderChange(float sliderPosition)
 	{
         if(!hot)
         {
@@ -45,7 +45,7 @@ public class BBSliderWithValueLabel : MonoBehaviour
 		float range = max - min;
 		// Maps the 0..1 slider position back to min..max, e.g. 0.5 with min 1 and max 50 gives
 		// 25.5.
-		range *= rawValue;
+		range *= sliderPosition;
 		
 		sliderValue = min + range;
 		valueLabel.text = string.Empty + sliderValue;

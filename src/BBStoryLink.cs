@@ -118,13 +118,13 @@ public class BBStoryLink
 					return false;
 				}
 			} else if(conditionItem["required"] != null) {
-				bool isRequired = this.checkRequired(conditionItem["required"] as ArrayList, character);
-				if(isRequired == false) {
+				bool hasRequired = this.checkRequired(conditionItem["required"] as ArrayList, character);
+				if(hasRequired == false) {
 					return false;
 				}
 			} else if(conditionItem["prohibited"] != null) {
-				bool isProhibited = this.checkProhibited(conditionItem["prohibited"] as ArrayList, character);
-				prohibitedCheckResults.Add(isProhibited);
+				bool isAllowed = this.checkProhibited(conditionItem["prohibited"] as ArrayList, character);
+				prohibitedCheckResults.Add(isAllowed);
 			}
 		}
 		if(prohibitedCheckResults.Count > 0) {

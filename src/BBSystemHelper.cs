@@ -265,16 +265,16 @@ public class BBSystemHelper : MonoBehaviour
 
 	public static ArrayList arrayListWithContentsOfFile (string filePath)
 	{
-		string temporary = stringWithContentsOfFile (filePath);
+		string json = stringWithContentsOfFile (filePath);
 
-		if (temporary == null) {
+		if (json == null) {
 			return null;
 		}
 
 		bool success;
 		// Returns null if the file is missing, empty or not valid JSON. It is also null when the
 		// top-level JSON value is not an array, because the cast then yields null.
-		ArrayList newArray = BBJSONParser.JsonDecode (temporary, out success) as ArrayList;
+		ArrayList newArray = BBJSONParser.JsonDecode (json, out success) as ArrayList;
 		if (success) {
 			return newArray;
 		} else {
@@ -285,9 +285,9 @@ public class BBSystemHelper : MonoBehaviour
 	public static void saveArrayListToFile (ArrayList theList, string filePath)
 	{
 
-		string temporary = BBJSONParser.JsonEncode (theList);
+		string json = BBJSONParser.JsonEncode (theList);
 		// A failed save is only logged by the writer. The caller is not told.
-		saveStringToFile (temporary, filePath);
+		saveStringToFile (json, filePath);
 
 	}
 
@@ -306,7 +306,7 @@ public class BBSystemHelper : MonoBehaviour
 
 		int index = 0;
 		foreach (object myObject in theList) {
-			Debug.Log ( "index:" + (int)index + " " + myObject);
+			Debug.Log ( "index:" + index + " " + myObject);
 			index++;
 		}
 	}
@@ -324,7 +324,7 @@ public class BBSystemHelper : MonoBehaviour
 		}
 
 		for (int i = 0; i < theList.Count; i++) {
-			Debug.Log ( "index:" + (int)i + " " + theList [i]);
+			Debug.Log ( "index:" + i + " " + theList [i]);
 		}
 	}
 
@@ -364,8 +364,7 @@ public class BBSystemHelper : MonoBehaviour
 		if (unknownType.GetType () == typeof(System.Int32)) {
 			return (int)unknownType;  // it's already an object
 		} else if (unknownType.GetType () == typeof(System.Double)) {
-			double temp = (double)unknownType;
-			return (int)temp;
+			return (int)(double)unknownType;
 		} else {
 			// Any other type is parsed from its text, so a string like "2.5" throws here.
 			return int.Parse (unknownType.ToString ());
@@ -381,8 +380,7 @@ public class BBSystemHelper : MonoBehaviour
 		if (unknownType.GetType () == typeof(System.Int32)) {
 			return (float)(int)unknownType;  // it's already an object
 		} else if (unknownType.GetType () == typeof(System.Double)) {
-			double temp = (double)unknownType;
-			return (float)temp;
+			return (float)(double)unknownType;
 		} else {
 			return float.Parse (unknownType.ToString (), CultureInfo.InvariantCulture);
 		}

@@ -39,29 +39,28 @@ public class BBTapRecognizer : BBGestureRecognizer
 	
 	private void onTouchUp() 
 	{
-		// This holds the release position, not a difference.
-		Vector2 delta = UICamera.lastTouchPosition;
+		Vector2 touchUpPosition = UICamera.lastTouchPosition;
 		
 		Vector2 maxBound = new Vector2(Screen.width*normalizedMaximum.x,Screen.height*normalizedMaximum.y);
 		Vector2 minBound = new Vector2(Screen.width*normalizedMinimum.x,Screen.height*normalizedMinimum.y);
 		
-		if(delta.x > maxBound.x)
+		if(touchUpPosition.x > maxBound.x)
 		{
 			// out of bounds
 			return;
 		}
-		if(delta.y > maxBound.y)
+		if(touchUpPosition.y > maxBound.y)
 		{
 			// out of bounds
 			return;
 		}
 		
-		if(delta.x < minBound.x)
+		if(touchUpPosition.x < minBound.x)
 		{
 			// out of bounds
 			return;
 		}
-		if(delta.y < minBound.y)
+		if(touchUpPosition.y < minBound.y)
 		{
 			// out of bounds
 			return;
@@ -69,12 +68,12 @@ public class BBTapRecognizer : BBGestureRecognizer
 		
 		// Movement beyond the threshold on either axis means a drag, not a tap; on large screens
 		// the default of 10 becomes 20.
-		if(Mathf.Abs(delta.x - touchDownPosition.x) > tapMovementThreshold.x)
+		if(Mathf.Abs(touchUpPosition.x - touchDownPosition.x) > tapMovementThreshold.x)
 		{
 			// did move too much to call it a tap.
 			return;
 		}
-		if(Mathf.Abs(delta.y - touchDownPosition.y ) > tapMovementThreshold.y)
+		if(Mathf.Abs(touchUpPosition.y - touchDownPosition.y ) > tapMovementThreshold.y)
 		{
 			// did move too much to call it a tap.
 			return;

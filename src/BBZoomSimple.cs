@@ -76,7 +76,7 @@ public class BBZoomSimple : MonoBehaviour
 	/// If we calculate that we need to switch, then we call changeScale
 	/// </summary>
 	void periodicScaleCheck(){
-		float limit = 1.5f;
+		float limit = transitionScale;
 		
 		// Each doubling of scale above 1.5 moves one set lower, ending at 0. With max 4: scale 1
 		// gives set 4, scale 5 gives set 2 (limits 3, 6), and scale 30 gives set 0.
@@ -139,13 +139,13 @@ public class BBZoomSimple : MonoBehaviour
 	void addTilesForSet(int tileSet){
 
 		float newScale = 1;
-		int column = 1;
+		int tileCount = 1;
 		
 		// Set s has RESOLUTION = 2^(max-s) tiles per side and 4^(max-s) tiles in total. With max
 		// 4, set 2 is a 4x4 grid of 0.25-sized tiles.
 		for(int t = maxTilesetNumber; t>tileSet; t--){
 			newScale /=2;
-			column *=4;
+			tileCount *=4;
 		}
 		
 		float z = zDepth;
@@ -161,10 +161,10 @@ public class BBZoomSimple : MonoBehaviour
 		v += transform.position.y;
 		
 		
-		int yi = -1;
-		int xi = 0;
+		int column = -1;
+		int row = 0;
 		
-		for(n=0; n <(column); n++){
+		for(n=0; n <(tileCount); n++){
 			if(n%RESOLUTION == 0){
 				v = tileSize * (RESOLUTION / (2.0f)) - tileSize / 2.0f;
 				v += transform.position.y;
@@ -172,21 +172,21 @@ public class BBZoomSimple : MonoBehaviour
 				// Each new column starts from the top row centre. The first column sits at -0.5 +
 				// tileSize/2, e.g. -0.25 when tileSize is 0.5.
 				u += tileSize;
-				xi = 0;
-				yi++;
+				row = 0;
+				column++;
 			}
 			
 			Vector3 Pos3D = new Vector3(u, v, z);
 			GameObject tile = (GameObject) Instantiate(tilePrefab);	
-			tile.name = "set_"+tileSet+" "+n+"_"+yi+"_"+xi;
+			tile.name = "set_"+tileSet+" "+n+"_"+column+"_"+row;
 			// The negative y scale flips the tile vertically.
 			tile.transform.localScale = new Vector3(newScale, -newScale, 0.1f);
 			tile.transform.position = Pos3D;
 			tile.transform.parent = gameObject.transform;
 			
 			BBZoomTile bbZoomTile = (BBZoomTile) tile.AddComponent(typeof(BBZoomTile));
-			// The path suffix is set_column_row, matching the yi and xi used in the tile name.
-			bbZoomTile.resourcePath = string.Empty+BBConfigManager.instance.stringForKey("tiledMapPath")+"_"+(tileSet)+"_"+yi+"_"+xi;
+			// The path suffix is set_column_row, matching the column and row used in the tile name.
+			bbZoomTile.resourcePath = string.Empty+BBConfigManager.instance.stringForKey("tiledMapPath")+"_"+(tileSet)+"_"+column+"_"+row;
 			bbZoomTile.tileSet = tileSet;
 			
 			bbZoomTile.cullingVolume = cullingVolume.renderer;
@@ -194,7 +194,7 @@ public class BBZoomSimple : MonoBehaviour
 			tile.renderer.enabled = false;
 			
 			v -= tileSize;
-			xi++;
+			row++;
 			
 		}
 		
