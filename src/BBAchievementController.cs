@@ -100,8 +100,6 @@ public class BBAchievementController: MonoBehaviour
 		 }
 		
 
-		string str = string.Empty;
-		
 		ArrayList achieveArray = theBook.gameObjectsOfType("achievement");
 		foreach(Hashtable ht in achieveArray)
 		{
@@ -115,8 +113,6 @@ public class BBAchievementController: MonoBehaviour
 			BBAchievement anAchievement = new BBAchievement(ht);
 			
 			imageAchievements.Add(anAchievement);
-			
-			str = str + ",\"" + anAchievement.gameID + "\"";
 		}
 	}
 	/// <summary>

@@ -203,7 +203,6 @@ public class BBCloudDownload : MonoBehaviour {
 		{
 			Debug.Log("need to unzip book file: " + downloadID);
 			BBSystemHelper.writeDataToFile(cSet.bookFilename + ".zip", www.bytes, false);
-			string shortBookFileName = BBSystemHelper.lastPathComponent(cSet.bookFilename);
 			
 			List<string> extractFiles = BBSystemHelper.extractZipFile(cSet.bookFilename + ".zip", "ZIP_PASSWORD_PLACEHOLDER", BBSystemHelper.documentsDirectory());
 			
@@ -383,9 +382,7 @@ public class BBCloudDownload : MonoBehaviour {
 	
 	public string manifestURL(CloudConfigSet configSet)
 	{
-		string targetID = configSet.bookID;
-		string manifest = bookURL + targetID + "/manifest.txt";
-		return manifest;
+		return bookURL + configSet.bookID + "/manifest.txt";
 	}
 	
 	#endregion

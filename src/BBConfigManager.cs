@@ -398,8 +398,7 @@ public class BBConfigManager : MonoBehaviour
 		}
 		string configValueString = sourceSet[key] as string;
 		// A missing key gives null, while an empty string gives an array with one empty element.
-		string[] configValueArray = configValueString.Split(new char[] {','});
-		return configValueArray;
+		return configValueString.Split(new char[] {','});
 	}
 	
 	public Hashtable hashtableForKey(string key)

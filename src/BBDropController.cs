@@ -78,7 +78,7 @@ public class BBDropController : MonoBehaviour {
 			
 			// roll dialog
 			itemOptions = new List<BBInventoryItem>();
-			if (droppableItems.Count > 4) {
+			if (droppableItems.Count > DROP_OPTIONS_NUM) {
 				// The start index runs from 0 to Count-5, so four shuffled items in a row are
 				// offered; with 6 items the start is 0 or 1.
 				itemOptions = droppableItems.GetRange(UnityEngine.Random.Range(0, droppableItems.Count-DROP_OPTIONS_NUM), DROP_OPTIONS_NUM);

@@ -689,7 +689,7 @@ public class BBFFCombatController : MonoBehaviour {
 	public void showClumsyHitContinue() {
 		playerClumsy = false;
 		string enemyHitMessage = BBConfigManager.instance.stringForKey("ff combat take damage").Replace("<insert>",enemyRecord["name"] as string);
-		BBInventoryItem enemyHitRecord = new BBInventoryItem((string)enemyID,"roll",(string)enemyID,1,0);
+		BBInventoryItem enemyHitRecord = new BBInventoryItem(enemyID,"roll",enemyID,1,0);
 		BBGameController.instance.character.pickupItem(enemyHitRecord);
 		BBUIPopupPanel.sharedPopupPanel.setPopupContents(enemyHitMessage);
 		
@@ -708,7 +708,7 @@ public class BBFFCombatController : MonoBehaviour {
 			enemyHitMessage = enemyHitMessage + " " + BBConfigManager.instance.stringForKey("fod emperor shield did block");
 		}
 		emperorShieldDidBlock = false;
-		BBInventoryItem enemyHitRecord = new BBInventoryItem((string)enemyID,"roll",(string)enemyID,1,0);
+		BBInventoryItem enemyHitRecord = new BBInventoryItem(enemyID,"roll",enemyID,1,0);
 		BBGameController.instance.character.pickupItem(enemyHitRecord);
 		BBUIPopupPanel.sharedPopupPanel.setPopupContents(enemyHitMessage);
 		

@@ -72,8 +72,7 @@ public class BBGameController : MonoBehaviour
 	/// Empties the book cache, so the next bookWithName builds a new BBBook.
 	/// </summary>
 	public static void clearCache(){
-		BBGameController gcInstance = BBGameController.instance;
-		gcInstance.books.Clear();
+		BBGameController.instance.books.Clear();
 	}
 	
 	public static void loadMainBook(){
@@ -237,9 +236,7 @@ PlayerPrefs.SetString( "BBHasRescuedCharacters", "YES" );
 	
 	public void loadSavedGame( string theName )
 	{
-		BBCharacter loadedCharacter = saveGameController.loadSavedCharacter( theName );
-	
-		character = loadedCharacter;
+		character = saveGameController.loadSavedCharacter( theName );
 		loadCurrentCharacterSection();
 	}
 	

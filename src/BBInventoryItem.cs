@@ -107,31 +107,30 @@ public class BBInventoryItem
 		if (hash == null) {
 			return;
 		}
-		BBInventoryItem item = this;
-		item.type = hash["type"] as string;
-		item.name = hash["name"] as string;
-		item.damageModifier = BBSystemHelper.intFromHashObject(hash["damageModifier"]);
+		this.type = hash["type"] as string;
+		this.name = hash["name"] as string;
+		this.damageModifier = BBSystemHelper.intFromHashObject(hash["damageModifier"]);
 		if (hash["statID"]!=null) {
-			item.statID = hash["statID"] as string;
-			item.statValue = int.Parse(string.Empty + hash["statValue"]);
+			this.statID = hash["statID"] as string;
+			this.statValue = int.Parse(string.Empty + hash["statValue"]);
 		}
 		if (hash["attackValue"]!=null) {
-			item.attackValue = int.Parse(string.Empty + hash["attackValue"]);
+			this.attackValue = int.Parse(string.Empty + hash["attackValue"]);
 		}
 		if (hash["defendValue"]!=null) {
-			item.defendValue = int.Parse(string.Empty + hash["defendValue"]);
+			this.defendValue = int.Parse(string.Empty + hash["defendValue"]);
 		}
 		if (hash["base"]!=null) {
-			item.baseValue = int.Parse(string.Empty + hash["base"]);
+			this.baseValue = int.Parse(string.Empty + hash["base"]);
 		}
 		if (hash["dice"]!=null) {
-			item.diceValue = int.Parse(string.Empty + hash["dice"]);
+			this.diceValue = int.Parse(string.Empty + hash["dice"]);
 		}
 		// Spells never carry a bonus onto the item, so using one grants no bonusID pickup through
 		// useItem.
 		if (hash["bonusID"]!=null && hash["type"].ToString()!="spell") {
-			item.bonusID = hash["bonusID"] as string;
-			item.bonusValue = int.Parse(string.Empty + hash["bonusValue"]);
+			this.bonusID = hash["bonusID"] as string;
+			this.bonusValue = int.Parse(string.Empty + hash["bonusValue"]);
 		} 
 	}
 

@@ -74,8 +74,7 @@ public class BBRollLink : BBStoryLink
 	}
 
 	public virtual string multipartRollPopupIntroContent() {
-		string content = BBConfigManager.instance.stringForKey("roll intro");
-		return content;
+		return BBConfigManager.instance.stringForKey("roll intro");
 	}
 	
 	public virtual string multipartRollPopupIntroOKButton() {

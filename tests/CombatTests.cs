@@ -213,7 +213,7 @@ public class CombatTests
 		character.pickupItemWithID("Lantern", 1);
 		Host.execute("Autoplay_activeLink OnClick");
 		Assert.Equal("Choose what to give the troll", text("PopupText"));
-		press(Enumerable.Range(0, 4).First(i => text("AutoplayPopupButton_" + i) == "Lantern"));
+		press(Enumerable.Range(0, BBDropController.DROP_OPTIONS_NUM).First(i => text("AutoplayPopupButton_" + i) == "Lantern"));
 		Assert.Equal(1, character.inventoryItemQuantity("Lantern"));
 		Assert.True(character.carryingItem("Drop42DROP"));
 		assertOnlyOpenLink("Turn to 43");

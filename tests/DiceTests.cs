@@ -26,18 +26,18 @@ public class DiceTests
 	/// The values the next throw of that many dice will give: the random seed is set, and set
 	/// again after the dice were read.
 	/// </summary>
-	internal static int[] seededDice(int dice)
+	internal static int[] seededDice(int diceCount)
 	{
 		UnityEngine.Random.seed = 7;
-		int[] values = (int[])BBRollLink.randomDiceValues(dice).ToArray(typeof(int));
+		int[] values = (int[])BBRollLink.randomDiceValues(diceCount).ToArray(typeof(int));
 		UnityEngine.Random.seed = 7;
 		return values;
 	}
 
-	static int seededTotal(int dice)
+	static int seededTotal(int diceCount)
 	{
 		int total = 0;
-		foreach (int value in seededDice(dice)) {
+		foreach (int value in seededDice(diceCount)) {
 			total += value;
 		}
 		return total;

@@ -74,13 +74,13 @@ namespace UnityEngine
 		// reaches a float parameter), or else the parameterless one.
 		internal static bool Deliver(MonoBehaviour target, string name, object value, bool hasValue)
 		{
-			MethodInfo none = null;
+			MethodInfo parameterless = null;
 			foreach (MethodInfo m in Find(target.GetType(), name))
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				if (ps.Length == 0)
 				{
-					if (none == null) none = m;
+					if (parameterless == null) parameterless = m;
 				}
 				else if (hasValue)
 				{
@@ -90,8 +90,8 @@ namespace UnityEngine
 					return true;
 				}
 			}
-			if (none == null) return false;
-			Run(target, none, null);
+			if (parameterless == null) return false;
+			Run(target, parameterless, null);
 			return true;
 		}
 
