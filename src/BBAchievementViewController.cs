@@ -4,7 +4,7 @@ using System.Collections.Generic;
  
 public class BBAchievementViewController : MonoBehaviour
 {
-	ArrayList achievementSprites = new ArrayList();
+	ArrayList achievementButtons = new ArrayList();
 		
 	public void Start()
 	{
@@ -17,12 +17,12 @@ public class BBAchievementViewController : MonoBehaviour
 	/// </summary>
 	public void lateLoad()
 	{
-		achievementSprites.AddRange(FindObjectsOfType(typeof(BBAchievementButton)));
+		achievementButtons.AddRange(FindObjectsOfType(typeof(BBAchievementButton)));
 		
 		List<BBAchievement> itemAchievements = new List<BBAchievement>();
 		itemAchievements.AddRange(BBAchievementController.instance.itemAchievementList());
 		
-		foreach(BBAchievementButton theAchievementButton in achievementSprites)
+		foreach(BBAchievementButton theAchievementButton in achievementButtons)
 		{
 			if(theAchievementButton.achievementID == null || 
 					theAchievementButton.achievementID == string.Empty)
@@ -40,7 +40,7 @@ public class BBAchievementViewController : MonoBehaviour
 		
 		
 		int j = 0;
-		foreach(BBAchievementButton theAchievementButton in achievementSprites)
+		foreach(BBAchievementButton theAchievementButton in achievementButtons)
 		{
 			if(theAchievementButton.achievementID != null && 
 					theAchievementButton.achievementID != string.Empty)
