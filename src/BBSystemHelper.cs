@@ -181,12 +181,7 @@ public class BBSystemHelper : MonoBehaviour
 		try {
 			// Every binary write uses this one temporary name, so two writes must not overlap.
 			string temporaryFilename = documentsDirectory () + "temporaryAtomicBinarySaveFile";
-			// An append starts the temporary file as a copy of the target, as the string write does.
-			if (append && File.Exists (filePath)) {
-				File.Copy (filePath, temporaryFilename, true);
-			} else {
-				removeFileAtPath (temporaryFilename);
-			}
+			startTemporaryFile (filePath, temporaryFilename, append);
 
 			using (BinaryWriter binWriter = new BinaryWriter (File.Open (temporaryFilename, FileMode.Append))) {
 				binWriter.Write (data);
@@ -214,13 +209,7 @@ public class BBSystemHelper : MonoBehaviour
 			// This temporary name is shared with every string write. It is separate from the
 			// binary one.
 			string temporaryFilename = documentsDirectory () + "temporaryAtomicSaveFile";
-			// An append starts the temporary file as a copy of the target, so the move below keeps
-			// the earlier content.
-			if (append && File.Exists (filePath)) {
-				File.Copy (filePath, temporaryFilename, true);
-			} else {
-				removeFileAtPath (temporaryFilename);
-			}
+			startTemporaryFile (filePath, temporaryFilename, append);
 			using (StreamWriter writer = new StreamWriter (temporaryFilename, append)) {
 				writer.Write (data);
 			}
@@ -234,6 +223,17 @@ public class BBSystemHelper : MonoBehaviour
 		} catch (System.Exception e) {
 			Debug.Log ("Error: writeStringToFile " + e);
 			return false;
+		}
+	}
+
+	// An append starts the temporary file as a copy of the target, so the move after the write
+	// keeps the earlier content; any other write starts it empty.
+	static void startTemporaryFile (string filePath, string temporaryFilename, bool append)
+	{
+		if (append && File.Exists (filePath)) {
+			File.Copy (filePath, temporaryFilename, true);
+		} else {
+			removeFileAtPath (temporaryFilename);
 		}
 	}
 
